@@ -1,0 +1,22 @@
+// Stand-in for the script runtime that the game's compiled scripts call
+// (Boo.Lang.Runtime.RuntimeServices, UnityScript.Lang.UnityBuiltins).
+using System;
+using System.Globalization;
+
+namespace Boo.Lang.Runtime
+{
+    public static class RuntimeServices
+    {
+        // The scripts' "+" on a string and anything else: the two joined as text.
+        public static string op_Addition(object lhs, object rhs) => Convert.ToString(lhs, CultureInfo.InvariantCulture) + Convert.ToString(rhs, CultureInfo.InvariantCulture);
+        public static float UnboxSingle(object value) => Convert.ToSingle(value, CultureInfo.InvariantCulture);
+    }
+}
+
+namespace UnityScript.Lang
+{
+    public static class UnityBuiltins
+    {
+        public static int parseInt(float value) => (int)value;
+    }
+}
