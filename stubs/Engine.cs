@@ -125,17 +125,25 @@ namespace StandIn
                 if (g.IsLive && g.activeInHierarchy && g.GetComponent(typeof(Animator)) is Animator a && a.enabled) a.Tick();
             UnityEngine.Physics.Simulate(Time.deltaTime);
             foreach (MonoBehaviour b in Behaviours(true)) if (b && b.enabled) Call(b, "LateUpdate", null);
-            GUI.BeginFrame();
+            // As the engine: a click is handled in an input pass of OnGUI, then the repaint pass
+            // draws the frame.
+            if (Input.MouseDownThisFrame) OnGUIPass(true);
+            OnGUIPass(false);
+            GUI.EndFrame();
+            foreach (Object o in PendingDestroy.ToArray()) DestroyNow(o);
+            PendingDestroy.Clear();
+            LoadPending();
+        }
+
+        static void OnGUIPass(bool click)
+        {
+            GUI.BeginPass(click);
             foreach (MonoBehaviour b in Behaviours(true))
             {
                 if (!b || !b.enabled) continue;
                 GUI.BeginCall();
                 Call(b, "OnGUI", null);
             }
-            GUI.EndFrame();
-            foreach (Object o in PendingDestroy.ToArray()) DestroyNow(o);
-            PendingDestroy.Clear();
-            LoadPending();
         }
 
         static void DestroyNow(Object o)

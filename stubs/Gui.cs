@@ -42,11 +42,11 @@ namespace UnityEngine
             pressStart = null;
         }
 
-        internal static void BeginFrame()
+        internal static void BeginPass(bool withClick)
         {
             drawn = new List<ScreenItem>();
             held = Engine.MousePoint;
-            click = Input.MouseDownThisFrame ? held : null;
+            click = withClick ? held : null;
             if (click.HasValue) pressStart = click;
             if (held.HasValue) Event.current.mousePosition = held.Value;
         }
