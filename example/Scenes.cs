@@ -16,10 +16,8 @@ public static class Scenes
         new[] { "Hat1", "Hat2", "Hat3" },
         new[] { "Shirt1", "ChestNewJacket1", "ChestNewJacket2", "ChestNewJacket3" },
         new[] { "Pants1", "Pants2" },
-        new[] { "Shoes1", "Shoes2" },
-        new[] { "Gloves1", "Gloves2" },
     };
-    static readonly string[] CategoryNames = { "Hat", "Shirt", "Pants", "Shoes", "Gloves" };
+    static readonly string[] CategoryNames = { "Hat", "Shirt", "Pants" };
     static readonly string[] UnHooded = { "ChestNewShirt1", "ChestNewShirt2", "ChestNewShirt3" };
 
     public static readonly string[] TrickStateNames = { "Indy", "Melon", "Nosegrab", "Tailgrab", "Method", "Japan", "Stalefish", "Mute", "NosePress", "TailPress", "Airwalk", "Rocket", "Slide1", "Slide2", "Slide3", "Slide4" };

@@ -268,7 +268,7 @@ namespace StandIn
         {
             for (Type t = src.GetType(); t != stop && t != null; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && !f.IsInitOnly) f.SetValue(dst, Remap(f.GetValue(src), map));
+                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsInitOnly) f.SetValue(dst, Remap(f.GetValue(src), map));
         }
 
         static object Remap(object v, Dictionary<object, object> map)
@@ -282,7 +282,7 @@ namespace StandIn
                 return n;
             }
             Type t = v.GetType();
-            if (t.IsClass && t != typeof(string) && t.IsSerializable)
+            if (t.IsClass && t != typeof(string) && (t.Attributes & TypeAttributes.Serializable) != 0)
             {
                 object n = Activator.CreateInstance(t);
                 CopySerialized(v, n, typeof(object), map);

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the host on a PlayerPrefs file of the test's own and plays typed commands.
+public static class Play
+{
+    public static string NewPrefs() => Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+
+    public static Host Start(string prefs = null, bool onPC = true, params (string key, object value)[] saved)
+    {
+        prefs ??= NewPrefs();
+        if (saved.Length > 0)
+        {
+            Engine.Reset(prefs);
+            foreach (var (key, value) in saved)
+                if (value is int i) PlayerPrefs.SetInt(key, i);
+                else if (value is float f) PlayerPrefs.SetFloat(key, f);
+                else PlayerPrefs.SetString(key, (string)value);
+        }
+        return new Host(prefs, onPC);
+    }
+
+    public static string Do(this Host host, params string[] lines)
+    {
+        string output = "";
+        foreach (string line in lines) output += host.Execute(line);
+        Assert.Empty(Engine.Errors);
+        return output;
+    }
+
+    public static ScreenItem Item(string text) => Engine.Screen.FirstOrDefault(i => i.Text == text);
+    public static bool Shows(string text) => Engine.Screen.Any(i => i.Text == text);
+    public static bool ShowsPart(string part) => Engine.Screen.Any(i => i.Text.Contains(part));
+    public static T Get<T>(string name) where T : class => GameObject.Find(name)?.GetComponent<T>();
+    public static MenuScript Menu => Get<MenuScript>("MenuCamera");
+    public static PlayerScript Rider => Get<PlayerScript>("PlayerPfb(Clone)");
+    public static MenuToMap Carrier => Get<MenuToMap>("MenuToMapPfb(Clone)");
+    public static Transform RiderModel => GameObject.Find("PlayerPfb(Clone)").transform.Find("SaltoObj/TurnObj/NewSkateboard3");
+
+    public static object Field(object target, string name) =>
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+    public static void SetField(object target, string name, object value) =>
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+
+    // From the menu into a map in the given mode (0 timed, 1 S-K-A-T-E, 2 free run), the rider spawned.
+    public static Host Ride(int mode = 0, bool onPC = true, string prefs = null, params (string, object)[] saved)
+    {
+        Host host = Start(prefs, onPC, saved);
+        for (int i = 0; i < mode; i++) host.Do("clickat 550 600");
+        host.Do("click Play Map", "wait 1");
+        Assert.NotNull(Rider);
+        return host;
+    }
+}
