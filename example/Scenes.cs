@@ -187,11 +187,11 @@ public static class Scenes
         return g;
     }
 
-    // A 20 degree ramp up to a deck, its top edge carrying the coping (forward into the ramp).
+    // A 30 degree ramp up to a deck, its top edge carrying the coping (forward into the ramp).
     static GameObject Ramp(string name, Vector3 pos, float heading = 0)
     {
         GameObject ramp = Obj(name, null, pos, new Vector3(0, heading, 0));
-        const float angle = 20, length = 8, width = 8;
+        const float angle = 30, length = 6, width = 8;
         float rise = length * (float)Math.Sin(angle * Mathf.Deg2Rad), run = length * (float)Math.Cos(angle * Mathf.Deg2Rad);
         GameObject slope = Obj("Slope", ramp.transform, new Vector3(0, rise / 2, run / 2), new Vector3(-angle, 0, 0));
         Solid(slope, new Vector3(width, 0.2f, length), new Vector3(0, -0.1f, 0));

@@ -1,0 +1,77 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+using static Play;
+
+public class RideTests
+{
+    // Rolls ahead for a second, then jumps with Space held for the charge.
+    static void Jump(Host host, string charge = "0.5") => host.Do("hold UpArrow 1", "down Space", $"wait {charge}", "up Space");
+
+    static bool RagDoll => GameObject.Find("RagDollPfb(Clone)");
+
+    [Fact]
+    public void RiderSpawnsInThirdPersonWearingTheChosenItems()
+    {
+        Ride(saved: new (string, object)[] { ("CustomSetup", "120"), ("CamDistance", 4f), ("CamHeight", 1.5f), ("CamDamping", 5f) });
+        Assert.True(Vector3.Distance(GameObject.Find("SpawnPos").transform.position, Rider.transform.position) < 0.5f);
+        Assert.True(RiderModel.Find("Hat2").gameObject.activeSelf && RiderModel.Find("ChestNewJacket2").gameObject.activeSelf && RiderModel.Find("Pants1").gameObject.activeSelf);
+        Assert.False(RiderModel.Find("Hat1").gameObject.activeSelf || RiderModel.Find("Shirt1").gameObject.activeSelf);
+        SmoothFollow cam = Get<SmoothFollow>("MainCam(Clone)");
+        Assert.Equal(4f, cam.distance);
+        Assert.Equal(5f, cam.rotationDamping);
+        Assert.Equal(Rider.transform, cam.target.parent);
+        Assert.Equal(4f, Vector3.Distance(new Vector3(cam.transform.position.x, 0, cam.transform.position.z), new Vector3(Rider.transform.position.x, 0, Rider.transform.position.z)), 1);
+    }
+
+    [Fact]
+    public void FirstPersonPutsTheCameraAtTheEyeWithTheHeadHidden()
+    {
+        Ride(saved: new (string, object)[] { ("CustomSetup", "010"), ("IsCamFirstPerson", 1) });
+        Assert.Equal(RiderModel.Find("Eye"), Camera.main.transform.parent);
+        Assert.False(RiderModel.Find("Head").gameObject.activeSelf || RiderModel.Find("Hat1").gameObject.activeSelf || RiderModel.Find("ChestNewJacket1").gameObject.activeSelf);
+        Assert.True(RiderModel.Find("ChestNewShirt1").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void RidingSpeedsUpTurnsAndBrakes()
+    {
+        Host host = Ride();
+        host.Do("hold UpArrow 1");
+        float speed = Rider.Speed;
+        Assert.True(speed > 4 && Rider.transform.position.z > 2);
+        host.Do("hold UpArrow 0.5");
+        Assert.True(Rider.Speed > speed);
+        host.Do("hold LeftArrow 0.5");
+        float heading = Rider.transform.eulerAngles.y;
+        Assert.True(heading > 300 && heading < 350);
+        host.Do("hold DownArrow 0.4");
+        Assert.True(Rider.Speed < 0.5f);
+    }
+
+    [Fact]
+    public void TopSpeedIsKeptOnFlatGround()
+    {
+        Host host = Ride();
+        Rider.transform.rotation = Quaternion.Euler(0, 180, 0);
+        host.Do("hold UpArrow 4");
+        Assert.True(Rider.Speed > 15 && Rider.Speed <= 18, "speed " + Rider.Speed);
+    }
+
+    [Fact]
+    public void AWallAheadTurnsTheRiderAroundOrThrowsItWhenFast()
+    {
+        Host host = Ride();
+        Rider.transform.position = new Vector3(-57, 0.64f, 0);
+        Rider.transform.rotation = Quaternion.Euler(0, 270, 0);
+        host.Do("hold UpArrow 0.5");
+        Assert.False(RagDoll);
+        Assert.True(Rider.transform.eulerAngles.y < 100 && Rider.transform.eulerAngles.y > 80);
+        Rider.transform.position = new Vector3(-57, 0.64f, 10);
+        Rider.transform.rotation = Quaternion.Euler(0, 270, 0);
+        Rider.Speed = 16;
+        host.Do("wait 0.2");
+        Assert.True(RagDoll);
+    }
+}
