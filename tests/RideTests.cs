@@ -75,3 +75,90 @@ public class RideTests
         Assert.True(RagDoll);
     }
 }
+
+public class TrickTests
+{
+    static void Jump(Host host, string charge = "0.5") => host.Do("hold UpArrow 1", "down Space", $"wait {charge}", "up Space");
+    static bool RagDoll => GameObject.Find("RagDollPfb(Clone)");
+    static int HudPoints => int.Parse(Engine.Screen.First(i => i.Kind == "Label" && i.Rect.x == 512 && i.Rect.y == 0).Text);
+
+    static float Peak(Host host)
+    {
+        float top = 0;
+        for (int i = 0; i < 90; i++)
+        {
+            host.Frames(1);
+            top = System.Math.Max(top, Rider.transform.position.y);
+        }
+        return top;
+    }
+
+    [Fact]
+    public void AChargedJumpGoesHigherThanATap()
+    {
+        Host host = Ride();
+        string output = host.Do("hold UpArrow 1", "press Space");
+        Assert.Contains("[sound] jump", output);
+        float tap = Peak(host);
+        host.Do("wait 1");
+        Jump(host);
+        float charged = Peak(host);
+        Assert.True(tap > 0.8f && charged > tap + 0.5f, $"tap {tap} charged {charged}");
+    }
+
+    [Fact]
+    public void AHeldTrickShowsItsNameAndPointsAndACleanLandingBanksThem()
+    {
+        Host host = Ride();
+        Jump(host);
+        host.Do("down Alpha1", "wait 0.4");
+        Assert.Equal("Indy", Rider.TrickStateNames[0]);
+        Assert.True(Shows("Indy"));
+        string points = Rider.PointsLabel.GetComponent<GUIText>().text;
+        Assert.True(int.Parse(points) > 100);
+        string output = host.Do("up Alpha1", "wait 1");
+        Assert.Contains("[sound] land", output);
+        Assert.False(RagDoll);
+        Assert.True(HudPoints > 100);
+    }
+
+    [Fact]
+    public void ASpinCountsHalfTurnsOf100Points()
+    {
+        Host host = Ride();
+        Jump(host);
+        host.Do("hold RightArrow 0.55");
+        Assert.True(ShowsPart("180"));
+        Assert.Equal("100", Rider.PointsLabel.GetComponent<GUIText>().text);
+        host.Do("wait 1.5");
+        Assert.Equal(100, HudPoints);
+        Assert.False(RagDoll);
+    }
+
+    [Fact]
+    public void ASaltoIsAFlipOf250Points()
+    {
+        Host host = Ride();
+        Jump(host);
+        host.Do("down Y", "wait 0.1", "up Y");
+        Assert.True(Shows("Flip "));
+        Assert.Equal("250", Rider.PointsLabel.GetComponent<GUIText>().text);
+        host.Do("wait 1.5");
+        Assert.Equal(250, HudPoints);
+        Assert.False(RagDoll);
+    }
+
+    [Fact]
+    public void LandingWithATrickHeldThrowsTheRiderAsARagdoll()
+    {
+        Host host = Ride();
+        Jump(host);
+        host.Do("down Alpha3", "wait 1.3");
+        Assert.True(RagDoll);
+        Assert.False(RiderModel.gameObject.activeInHierarchy);
+        host.Do("up Alpha3", "wait 1.5");
+        Assert.False(RagDoll);
+        Assert.True(RiderModel.gameObject.activeInHierarchy);
+        Assert.Equal(0, HudPoints);
+    }
+}
