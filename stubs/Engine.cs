@@ -51,6 +51,8 @@ namespace StandIn
             UnityEngine.Screen.width = 1280; UnityEngine.Screen.height = 720;
             UnityEngine.Physics.Reset();
             GUI.Reset();
+            Input.BeginFrame();
+            Input.BeginFrame();
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             PlayerPrefs.Load(prefsPath);
         }

@@ -53,7 +53,7 @@ public static class Play
     public static Host Ride(int mode = 0, bool onPC = true, string prefs = null, params (string, object)[] saved)
     {
         Host host = Start(prefs, onPC, saved);
-        for (int i = 0; i < mode; i++) host.Do("clickat 550 600");
+        for (int i = 0; i < mode; i++) host.Do("clickat 580 600");
         host.Do("click Play Map", "wait 1");
         Assert.NotNull(Rider);
         return host;
