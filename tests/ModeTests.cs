@@ -110,3 +110,79 @@ public class SkateAndPauseTests
         Assert.Contains("[scene 0 loaded]", output);
     }
 }
+
+public class CopingSoundAndTouchTests
+{
+    static SoundScript Sound => Get<SoundScript>("Sounds");
+
+    [Fact]
+    public void RidingIntoTheCopingStartsAVertAir()
+    {
+        Host host = Ride();
+        host.Do("hold UpArrow 2.2", "wait 1.5");
+        Transform coping = GameObject.Find("Coping").transform;
+        Assert.False(Rider.Grounded);
+        Assert.True(Rider.transform.position.y > coping.position.y + 3);
+        Assert.True(Mathf.Abs(Rider.transform.position.z - coping.position.z) < 1.5f);
+        host.Do("wait 1");
+        Assert.False(GameObject.Find("RagDollPfb(Clone)"));
+    }
+
+    [Fact]
+    public void BrakingIntoTheCopingSlidesAlongItWithTheBalanceMeter()
+    {
+        Host host = Ride();
+        host.Do("hold UpArrow 2.2", "wait 0.9", "down DownArrow", "wait 0.1");
+        Assert.True(GameObject.Find("BalanceMeter"));
+        Assert.True(Sound.SlideSource.isPlaying);
+        Assert.Equal(90f, Rider.transform.eulerAngles.y, 1);
+        Assert.True(Rider.transform.position.y > GameObject.Find("Coping").transform.position.y);
+    }
+
+    [Fact]
+    public void SoundsFollowJumpsLandingsSpeedAndPause()
+    {
+        Host host = Ride();
+        host.Do("hold UpArrow 1");
+        Assert.Equal(Rider.Speed / 18f, Sound.DriveSource.volume, 2);
+        string output = host.Do("press Space", "wait 1");
+        Assert.Contains("[sound] jump", output);
+        Assert.Contains("[sound] land", output);
+        host.Do("press Escape");
+        Assert.False(Sound.DriveSource.isPlaying);
+        host.Do("press Escape");
+        Assert.True(Sound.DriveSource.isPlaying);
+        Start(saved: ("Mute", 1)).Do("click Play Map", "wait 1");
+        Assert.Equal(0f, AudioListener.volume);
+    }
+
+    [Fact]
+    public void TouchButtonsDriveTurnJumpAndTrick()
+    {
+        Host host = Ride(onPC: false);
+        host.Do("touch 1150 280 1");
+        float speed = Rider.Speed;
+        Assert.True(speed > 4);
+        Assert.True(Shows("SelectText"));
+        host.Do("tilt 0.3", "touch 1150 280 0.5");
+        Assert.True(Rider.transform.eulerAngles.y > 10 && Rider.transform.eulerAngles.y < 90);
+        host.Do("tilt 0", "touch 1150 420 1");
+        Assert.True(Rider.Speed < 1);
+        string output = host.Do("touch 1150 280 0.5 200 500 0.5");
+        Assert.Contains("[sound] jump", output);
+        host.Do("touch 1010 340 0.3 150 400 0.3");
+        Assert.True(Shows(Rider.TrickNames[6]));
+        host.Do("touch 1010 200 0.1");
+        Assert.True(ShowsPart("Flip "));
+    }
+
+    [Fact]
+    public void ButtonSteeringTurnsWithTheTurnButtons()
+    {
+        Host host = Start(onPC: false);
+        host.Do("click More..", "click Options", "click GUI Options", "click Buttons", "click Save And Exit", "press Escape", "press Escape", "click Play Map", "wait 1");
+        ScreenItem left = Item("LeftText");
+        host.Do($"touch 1000 200 0.6 {left.Rect.x + 10} {left.Rect.y + 10} 0.6");
+        Assert.True(Rider.transform.eulerAngles.y > 270);
+    }
+}
