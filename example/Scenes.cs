@@ -380,7 +380,8 @@ public static class Scenes
     }
 
     // The transitions the rider's animator asset holds: Trick n goes to the nth trick state from
-    // the air, Trick 0 back to Fly; Fly true goes to Fly, Fly false to SitIdle.
+    // the air, Trick 0 back to Fly; Fly true goes from the ground states to Fly, Fly false from Fly
+    // or a drop-in to SitIdle.
     static void RiderAnimator(Animator anim)
     {
         HashSet<string> tricks = new HashSet<string>();
@@ -393,7 +394,7 @@ public static class Scenes
             anim.Transitions.Add((s => s == "Fly" || tricks.Contains(s), state, a => a.GetInteger("Trick") == trick));
         }
         anim.Transitions.Add((s => tricks.Contains(s), "Fly", a => a.GetInteger("Trick") == 0));
-        anim.Transitions.Add((s => s != "Fly" && !tricks.Contains(s), "Fly", a => a.GetBool("Fly")));
-        anim.Transitions.Add((s => s == "Fly", "SitIdle", a => !a.GetBool("Fly")));
+        anim.Transitions.Add((s => s == "SitIdle" || s == "Regular" || s == "Jump" || s.StartsWith("Sketchy"), "Fly", a => a.GetBool("Fly")));
+        anim.Transitions.Add((s => s == "Fly" || s.StartsWith("DropDown"), "SitIdle", a => !a.GetBool("Fly")));
     }
 }

@@ -186,3 +186,68 @@ public class CopingSoundAndTouchTests
         Assert.True(Rider.transform.eulerAngles.y > 270);
     }
 }
+
+public class CalledFromOutsideTests
+{
+    static bool RagDoll => GameObject.Find("RagDollPfb(Clone)");
+
+    [Fact]
+    public void ARailSlideRunsAndFallingOffItThrowsTheRider()
+    {
+        Host host = Ride();
+        host.Do("hold UpArrow 1", "press Space", "wait 0.1");
+        GameObject rail = new GameObject("Rail");
+        rail.transform.position = Rider.transform.position + new Vector3(0.3f, -0.5f, 2);
+        rail.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.1f, 10);
+        Rider.Slide(rail.transform, 0.3f, false);
+        host.Do("wait 0.3");
+        Assert.Equal(rail.transform, Field(Rider, "Sliding"));
+        Assert.True(Get<SoundScript>("Sounds").SlideSource.isPlaying && GameObject.Find("BalanceMeter"));
+        Rider.FallOffSlide(1);
+        host.Do("wait 0.1");
+        Assert.True(RagDoll);
+        Assert.Null(Field(Rider, "Sliding"));
+    }
+
+    [Fact]
+    public void FallingOffTheCopingTowardTheRampDropsIn()
+    {
+        Host host = Ride();
+        host.Do("hold UpArrow 2.2", "wait 0.9", "down DownArrow", "wait 0.1", "up DownArrow");
+        Rider.FallOffSlide(1);
+        host.Do("wait 0.1");
+        Assert.StartsWith("DropDown", RiderModel.GetComponent<Animator>().CurrentState);
+        host.Do("wait 1");
+        Assert.False(RagDoll);
+        Assert.True(Rider.transform.position.z < GameObject.Find("Coping").transform.position.z);
+    }
+
+    [Fact]
+    public void ATransitionLiftsTheRiderWithItsLabel()
+    {
+        Host host = Ride();
+        host.Do("hold UpArrow 1");
+        Rider.StartTranny(GameObject.Find("Slope").transform);
+        host.Do("wait 0.3");
+        Assert.True(Shows("Transition"));
+        Assert.True(Rider.GetComponent<Rigidbody>().isKinematic);
+        Assert.True(Rider.transform.eulerAngles.x > 30);
+        host.Do("wait 0.3");
+        Assert.Null(Rider.Trannying);
+        Assert.False(Rider.GetComponent<Rigidbody>().isKinematic);
+    }
+
+    [Fact]
+    public void InitializeThisResetsTheRun()
+    {
+        Host host = Ride();
+        host.Do("hold UpArrow 1", "down Alpha2", "press Space", "wait 0.9", "up Alpha2");
+        Assert.True(RagDoll);
+        Carrier.TimeLeft = 20;
+        Carrier.InitializeThis();
+        Assert.Equal(GameObject.Find("SpawnPos").transform.position, Camera.main.transform.position);
+        Assert.Equal(180f, Carrier.TimeLeft);
+        host.Do("wait 0.1");
+        Assert.False(RagDoll);
+    }
+}
