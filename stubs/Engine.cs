@@ -103,12 +103,7 @@ namespace StandIn
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Input.BeginFrame();
-            foreach (MonoBehaviour b in Behaviours(false))
-            {
-                if (!b || !b.enabled || b.started) continue;
-                b.started = true;
-                if (Call(b, "Start", null) is IEnumerator routine) b.StartCoroutine(routine);
-            }
+            StartNew();
             foreach (MonoBehaviour b in Behaviours(true)) if (b && b.enabled) Call(b, "Update", null);
             foreach (Coroutine co in Coroutines.ToArray())
             {
@@ -137,8 +132,20 @@ namespace StandIn
             LoadPending();
         }
 
+        // Start runs once, before the first Update or OnGUI of an enabled behaviour.
+        static void StartNew()
+        {
+            foreach (MonoBehaviour b in Behaviours(false))
+            {
+                if (!b || !b.enabled || b.started) continue;
+                b.started = true;
+                if (Call(b, "Start", null) is IEnumerator routine) b.StartCoroutine(routine);
+            }
+        }
+
         static void OnGUIPass(bool click)
         {
+            StartNew();
             GUI.BeginPass(click);
             foreach (MonoBehaviour b in Behaviours(true))
             {
