@@ -116,7 +116,7 @@ public static class Scenes
         GameObject cam = Obj("MenuCamera", null, new Vector3(0, 1.3f, -7.5f));
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
-        cam.AddComponent<AudioSource>().clip = new AudioClip { name = "click" };
+        cam.AddComponent<AudioSource>();
         cam.AddComponent<SmoothFollow>().enabled = false;
         CreateCostumMapScript editor = cam.AddComponent<CreateCostumMapScript>();
         editor.enabled = false;

@@ -66,15 +66,13 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1;
-        public AudioClip clip;
         public bool loop, isPlaying, paused;
-        public string lastOneShot;
 
         public void Play() { isPlaying = true; paused = false; }
         public void Stop() { isPlaying = false; paused = false; }
         public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
         public void UnPause() { if (paused) { isPlaying = true; paused = false; } }
-        public void PlayOneShot(AudioClip clip) { lastOneShot = clip ? clip.name : ""; StandIn.Engine.Log("[sound] " + lastOneShot); }
+        public void PlayOneShot(AudioClip clip) => StandIn.Engine.Log("[sound] " + (clip ? clip.name : ""));
     }
 
     public static class AudioListener

@@ -23,7 +23,6 @@ namespace StandIn
     {
         public const float FrameTime = 1f / 60f;
         public static Action<string> Log = Console.WriteLine;
-        public static readonly List<string> Errors = new List<string>();
         public static List<ScreenItem> Screen = new List<ScreenItem>();
         public static bool QuitRequested;
         internal static int ActiveScene, FrameCount;
@@ -45,7 +44,7 @@ namespace StandIn
         {
             foreach (GameObject g in Objects) g.destroyed = true;
             Objects.Clear(); PendingDestroy.Clear(); Coroutines.Clear(); Invokes.Clear(); builders.Clear();
-            HeldKeys.Clear(); Fingers.Clear(); Errors.Clear(); Screen.Clear();
+            HeldKeys.Clear(); Fingers.Clear(); Screen.Clear();
             MousePoint = null; Tilt = Vector3.zero; PendingScene = null; QuitRequested = false; FrameCount = 0;
             Time.time = 0; Time.timeScale = 1; Time.deltaTime = 0;
             UnityEngine.Screen.width = 1280; UnityEngine.Screen.height = 720;
@@ -207,11 +206,8 @@ namespace StandIn
             catch (TargetInvocationException e) { Error(e.InnerException); return null; }
         }
 
-        static void Error(Exception e)
-        {
-            Errors.Add(e.ToString());
-            Log($"[error] {e.GetType().Name}: {e.Message}");
-        }
+        // As the engine: a script's exception is reported and the frame goes on.
+        static void Error(Exception e) => Log($"[error] {e.GetType().Name}: {e.Message}\n{e.StackTrace}");
 
         internal static void Message(GameObject go, string name, object arg)
         {
@@ -319,11 +315,11 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Escape, Space, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        Escape, Space, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         O, P, Y, H, UpArrow, DownArrow, LeftArrow, RightArrow
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Stationary, Ended }
 
     public struct Touch
     {

@@ -31,7 +31,7 @@ public static class Play
     {
         string output = "";
         foreach (string line in lines) output += host.Execute(line);
-        Assert.Empty(Engine.Errors);
+        Assert.DoesNotContain("[error]", output);
         return output;
     }
 
