@@ -50,6 +50,7 @@ namespace StandIn
             UnityEngine.Screen.width = 1280; UnityEngine.Screen.height = 720;
             UnityEngine.Physics.Reset();
             GUI.Reset();
+            // Twice, so that no key or button of before is down, or comes up, in the first frame.
             Input.BeginFrame();
             Input.BeginFrame();
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
