@@ -7,8 +7,6 @@ using static Play;
 
 public class ModeTests
 {
-    static void Jump(Host host) => host.Do("hold UpArrow 1", "down Space", "wait 0.5", "up Space");
-
     [Fact]
     public void TimedRunEndsWithTheScoreAndSavesTheRecord()
     {
@@ -17,7 +15,7 @@ public class ModeTests
         Assert.True(Shows("02:59"));
         Jump(host);
         host.Do("down Alpha1", "wait 0.4", "up Alpha1", "wait 1");
-        int points = int.Parse(Carrier.GetType().GetField("PointsEarnedText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Carrier).ToString());
+        int points = int.Parse((string)Field(Carrier, "PointsEarnedText"));
         Assert.True(points > 100);
         Carrier.TimeLeft = 0.5f;
         host.Do("wait 1");
@@ -53,7 +51,7 @@ public class ModeTests
         Assert.True(Shows("Free Run Mode"));
         Jump(host);
         host.Do("down Alpha1", "wait 0.2", "up Alpha1", "wait 1.2");
-        string first = Carrier.GetType().GetField("PointsEarnedText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Carrier).ToString();
+        string first = (string)Field(Carrier, "PointsEarnedText");
         Assert.True(int.Parse(first) >= 100);
         Assert.True(Shows(first));
     }
@@ -189,8 +187,6 @@ public class CopingSoundAndTouchTests
 
 public class CalledFromOutsideTests
 {
-    static bool RagDoll => GameObject.Find("RagDollPfb(Clone)");
-
     [Fact]
     public void ARailSlideRunsAndFallingOffItThrowsTheRider()
     {

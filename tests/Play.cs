@@ -42,12 +42,16 @@ public static class Play
     public static MenuScript Menu => Get<MenuScript>("MenuCamera");
     public static PlayerScript Rider => Get<PlayerScript>("PlayerPfb(Clone)");
     public static MenuToMap Carrier => Get<MenuToMap>("MenuToMapPfb(Clone)");
+    public static bool RagDoll => GameObject.Find("RagDollPfb(Clone)");
     public static Transform RiderModel => GameObject.Find("PlayerPfb(Clone)").transform.Find("SaltoObj/TurnObj/NewSkateboard3");
 
     public static object Field(object target, string name) =>
         target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
     public static void SetField(object target, string name, object value) =>
         target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+
+    // Rolls ahead for a second, then jumps with Space held for half a second of charge.
+    public static void Jump(Host host) => host.Do("hold UpArrow 1", "down Space", "wait 0.5", "up Space");
 
     // From the menu into a map in the given mode (0 timed, 1 S-K-A-T-E, 2 free run), the rider spawned.
     public static Host Ride(int mode = 0, bool onPC = true, string prefs = null, params (string, object)[] saved)

@@ -7,9 +7,7 @@ using static Play;
 public class RideTests
 {
     // Rolls ahead for a second, then jumps with Space held for the charge.
-    static void Jump(Host host, string charge = "0.5") => host.Do("hold UpArrow 1", "down Space", $"wait {charge}", "up Space");
 
-    static bool RagDoll => GameObject.Find("RagDollPfb(Clone)");
 
     [Fact]
     public void RiderSpawnsInThirdPersonWearingTheChosenItems()
@@ -78,8 +76,6 @@ public class RideTests
 
 public class TrickTests
 {
-    static void Jump(Host host, string charge = "0.5") => host.Do("hold UpArrow 1", "down Space", $"wait {charge}", "up Space");
-    static bool RagDoll => GameObject.Find("RagDollPfb(Clone)");
     static int HudPoints => int.Parse(Engine.Screen.First(i => i.Kind == "Label" && i.Rect.x == 512 && i.Rect.y == 0).Text);
 
     static float Peak(Host host)

@@ -48,9 +48,6 @@ public class MenuRuleTests
 
 public class RideRuleTests
 {
-    static bool RagDoll => GameObject.Find("RagDollPfb(Clone)");
-    static void Jump(Host host) => host.Do("hold UpArrow 1", "down Space", "wait 0.5", "up Space");
-
     [Fact]
     public void LandingIsCleanOnlyNearForwardsOrFakie()
     {
