@@ -274,7 +274,7 @@ namespace StandIn
         {
             for (Type t = src.GetType(); t != stop && t != null; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsInitOnly) f.SetValue(dst, Remap(f.GetValue(src), map));
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly) f.SetValue(dst, Remap(f.GetValue(src), map));
         }
 
         static object Remap(object v, Dictionary<object, object> map)
@@ -288,7 +288,7 @@ namespace StandIn
                 return n;
             }
             Type t = v.GetType();
-            if (t.IsClass && t != typeof(string) && (t.Attributes & TypeAttributes.Serializable) != 0)
+            if (t.IsClass && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute)))
             {
                 object n = Activator.CreateInstance(t);
                 CopySerialized(v, n, typeof(object), map);
