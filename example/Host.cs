@@ -1,7 +1,6 @@
 // The host's typed commands: each drives the engine stand-in's input and frames, then prints the
 // screen of the last frame.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;

@@ -66,7 +66,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1;
-        public bool loop, isPlaying, paused;
+        public bool loop, isPlaying;
+        bool paused;
 
         public void Play() { isPlaying = true; paused = false; }
         public void Stop() { isPlaying = false; paused = false; }
