@@ -1976,6 +1976,7 @@ public class PlayerScript : MonoBehaviour
 		ChallengeSlidedFor = 0f;
 		ChallengeManualedFor = 0f;
 		ChallengeGrabbedFor = 0f;
+		LastTrickPoints = 0f;
 		FlippedThisJump = 0f;
 	}
 

@@ -44,6 +44,26 @@ public class ModeTests
         Assert.True(Shows("Hold a grab for 1.3 seconds"));
     }
 
+    // Up the ramp into a vert air: four quick tricks, then a held Stalefish with a half spin, over 1,200 points.
+    static void BigLine(Host host) => host.Do("hold UpArrow 2.2", "wait 1.1", "down Alpha8", "wait 0.08", "up Alpha8", "down Alpha5", "wait 0.08", "up Alpha5",
+        "down Alpha6", "wait 0.08", "up Alpha6", "down Alpha3", "wait 0.08", "up Alpha3", "down Alpha7", "down RightArrow", "wait 0.6", "up RightArrow", "up Alpha7", "wait 2");
+
+    [Fact]
+    public void ALandingWithNoPointsCompletesNoComboChallenge()
+    {
+        string prefs = NewPrefs();
+        Host host = Ride(prefs: prefs);
+        BigLine(host);
+        Assert.True(int.Parse((string)Field(Carrier, "PointsEarnedText")) > 1200);
+        Assert.Equal(1, Carrier.ChallengeBoard[2]);
+        host.Do("hold UpArrow 1", "press Space", "wait 1.5");
+        Assert.Equal(1, Carrier.ChallengeBoard[2]);
+        host = Ride(prefs: prefs);
+        BigLine(host);
+        Assert.Equal(2, Carrier.ChallengeBoard[2]);
+        Assert.True(ShowsPart("Land a combo of 1200 points"));
+    }
+
     [Fact]
     public void FreeRunShowsEachLinesPoints()
     {
