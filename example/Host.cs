@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 public class Host
 {
     readonly StringBuilder output = new StringBuilder();
-    bool mouseHeld, quit;
+    bool quit;
 
     public bool Done => quit || Engine.QuitRequested;
 
@@ -41,19 +41,15 @@ public class Host
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    void Release()
+    void Press(Vector2 point)
     {
-        if (!mouseHeld) return;
-        Engine.Mouse(null);
-        mouseHeld = false;
+        Engine.Mouse(point);
         Frames(1);
     }
 
-    void ClickAt(Vector2 point)
+    void Release()
     {
-        Release();
-        Engine.Mouse(point);
-        mouseHeld = true;
+        Engine.Mouse(null);
         Frames(1);
     }
 
@@ -70,17 +66,18 @@ public class Host
             case "click":
                 ScreenItem button = Engine.Screen.FirstOrDefault(i => (i.Kind == "Button" || i.Kind == "RepeatButton") && i.Enabled && i.Text == rest);
                 if (button == null) return Flush() + $"no enabled button \"{rest}\" on the screen\n";
-                ClickAt(new Vector2(button.Rect.x + button.Rect.width / 2, button.Rect.y + button.Rect.height / 2));
+                Press(new Vector2(button.Rect.x + button.Rect.width / 2, button.Rect.y + button.Rect.height / 2));
+                Release();
                 break;
-            case "clickat": ClickAt(new Vector2(F(w[1]), F(w[2]))); break;
-            case "press": Release(); Hold(w[1], true); Frames(1); Hold(w[1], false); Frames(1); break;
-            case "hold": Release(); Hold(w[1], true); Frames(ToFrames(F(w[2]))); Hold(w[1], false); Frames(1); break;
-            case "down": Release(); Hold(w[1], true); Frames(1); break;
+            case "clickat": Press(new Vector2(F(w[1]), F(w[2]))); Release(); break;
+            case "press": Hold(w[1], true); Frames(1); Hold(w[1], false); Frames(1); break;
+            case "hold": Hold(w[1], true); Frames(ToFrames(F(w[2]))); Hold(w[1], false); Frames(1); break;
+            case "down": Hold(w[1], true); Frames(1); break;
             case "up": Hold(w[1], false); Frames(1); break;
-            case "wait": Release(); Frames(ToFrames(F(w[1]))); break;
+            case "wait": Frames(ToFrames(F(w[1]))); break;
             case "drag":
                 Vector2 from = new Vector2(F(w[1]), F(w[2])), to = new Vector2(F(w[3]), F(w[4]));
-                ClickAt(from);
+                Press(from);
                 for (int i = 1; i <= 10; i++)
                 {
                     Engine.Mouse(from + new Vector2((to.x - from.x) * i / 10, (to.y - from.y) * i / 10));
@@ -90,7 +87,6 @@ public class Host
                 break;
             case "touch":
                 // One finger a triple of X Y SECONDS, all held at once.
-                Release();
                 int longest = 0;
                 for (int i = 1; i + 2 < w.Length; i += 3)
                 {

@@ -122,10 +122,11 @@ namespace StandIn
                 if (g.IsLive && g.activeInHierarchy && g.GetComponent(typeof(Animator)) is Animator a && a.enabled) a.Tick();
             UnityEngine.Physics.Simulate(Time.deltaTime);
             foreach (MonoBehaviour b in Behaviours(true)) if (b && b.enabled) Call(b, "LateUpdate", null);
-            // As the engine: a click is handled in an input pass of OnGUI, then the repaint pass
-            // draws the frame.
-            if (Input.MouseDownThisFrame) OnGUIPass(true);
-            OnGUIPass(false);
+            // As the engine: a press and a release are each handled in an input pass of OnGUI,
+            // then the repaint pass draws the frame.
+            if (Input.GetMouseButtonDown(0)) OnGUIPass(true, false);
+            if (Input.GetMouseButtonUp(0)) OnGUIPass(false, true);
+            OnGUIPass(false, false);
             GUI.EndFrame();
             foreach (Object o in PendingDestroy.ToArray()) DestroyNow(o);
             PendingDestroy.Clear();
@@ -143,16 +144,17 @@ namespace StandIn
             }
         }
 
-        static void OnGUIPass(bool click)
+        static void OnGUIPass(bool press, bool release)
         {
             StartNew();
-            GUI.BeginPass(click);
+            GUI.BeginPass(press, release);
             foreach (MonoBehaviour b in Behaviours(true))
             {
                 if (!b || !b.enabled) continue;
                 GUI.BeginCall();
                 Call(b, "OnGUI", null);
             }
+            GUI.EndPass();
         }
 
         static void DestroyNow(Object o)
@@ -365,7 +367,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => mouseNow;
         public static bool GetMouseButtonDown(int button) => mouseNow && !mouseBefore;
         public static bool GetMouseButtonUp(int button) => !mouseNow && mouseBefore;
-        internal static bool MouseDownThisFrame => mouseNow && !mouseBefore;
 
         public static float GetAxis(string axisName)
         {

@@ -1,6 +1,7 @@
 // Stand-in for the engine's immediate-mode GUI (UnityEngine: GUI, GUISkin, GUIStyle, Event,
 // GUIText) and its art assets (Texture, Texture2D, Material). Each frame's controls are recorded
-// into StandIn.Engine.Screen; a click of the host at a point presses the enabled button under it.
+// into StandIn.Engine.Screen; as in the engine, a control takes the press that begins on it and
+// keeps it until the release.
 using System.Collections.Generic;
 using StandIn;
 
@@ -34,21 +35,30 @@ namespace UnityEngine
         public static Color color = Color.white;
         public static GUISkin skin = new GUISkin();
         static List<ScreenItem> drawn = new List<ScreenItem>();
-        static Vector2? click, held, pressStart;
+        static Vector2 point;
+        static bool down, up;
+        static (string, Rect)? hot;
 
         internal static void Reset()
         {
             skin = new GUISkin();
-            pressStart = null;
+            hot = null;
         }
 
-        internal static void BeginPass(bool withClick)
+        // One pass of OnGUI: the press (mouse down), the release (mouse up), or the drawing.
+        internal static void BeginPass(bool press, bool release)
         {
             drawn = new List<ScreenItem>();
-            held = Engine.MousePoint;
-            click = withClick ? held : null;
-            if (click.HasValue) pressStart = click;
-            if (held.HasValue) Event.current.mousePosition = held.Value;
+            down = press;
+            up = release;
+            if (down) hot = null;
+            if (Engine.MousePoint.HasValue) point = Engine.MousePoint.Value;
+            Event.current.mousePosition = point;
+        }
+
+        internal static void EndPass()
+        {
+            if (up) hot = null;
         }
 
         // The engine starts every OnGUI call enabled and white.
@@ -77,37 +87,38 @@ namespace UnityEngine
         public static void Box(Rect position, string text) => Record("Box", text, position);
         public static void DrawTexture(Rect position, Texture image) => Record("Texture", image ? image.name : "", position);
 
-        static bool Pressed(Rect position)
+        // True while this control holds the press; the first enabled control under a new press takes it.
+        static bool Holds(string kind, Rect position)
         {
-            if (!enabled || !click.HasValue || !position.Contains(click.Value)) return false;
-            click = null;
-            return true;
+            if (down && enabled && hot == null && position.Contains(point)) hot = (kind, position);
+            return enabled && hot.Equals((kind, position));
         }
 
+        // True when its own press is released over it.
         public static bool Button(Rect position, string text)
         {
             Record("Button", text, position);
-            return Pressed(position);
+            return Holds("Button", position) && up && position.Contains(point);
         }
 
         public static bool Button(Rect position, Texture image)
         {
             Record("Button", image ? image.name : "", position);
-            return Pressed(position);
+            return Holds("Button", position) && up && position.Contains(point);
         }
 
-        // True on every frame the mouse is held on it.
+        // True on every frame its own press is held over it.
         public static bool RepeatButton(Rect position, string text)
         {
             Record("RepeatButton", text, position);
-            return enabled && held.HasValue && position.Contains(held.Value);
+            return Holds("RepeatButton", position) && !down && position.Contains(point);
         }
 
-        // Follows a press that started on it by x.
+        // Follows its own press by x.
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
         {
-            if (enabled && held.HasValue && pressStart.HasValue && position.Contains(pressStart.Value))
-                value = leftValue + (rightValue - leftValue) * Mathf.Clamp((held.Value.x - position.x) / position.width, 0, 1);
+            if (Holds("Slider", position))
+                value = leftValue + (rightValue - leftValue) * Mathf.Clamp((point.x - position.x) / position.width, 0, 1);
             Record("Slider", value.ToString("0.00"), position);
             return value;
         }

@@ -85,7 +85,9 @@ public class MenuJobTests
     public void SnowboardColoursAndDesignAreSavedOrRestored()
     {
         Host host = Start();
-        host.Do("click More..", "click Snowboard Colors", "click Snowboard Color", "clickat 100 500", "click Accept");
+        host.Do("click More..", "click Snowboard Colors", "click Snowboard Color", "click Accept");
+        Assert.Equal(Color.white.ToString(), PlayerPrefs.GetString("BoardCol"));
+        host.Do("click Snowboard Color", "clickat 100 500", "click Accept");
         string saved = Picked(100, 500).ToString();
         Assert.Equal(saved, PlayerPrefs.GetString("BoardCol"));
         Assert.NotEqual("", PlayerPrefs.GetString("BindingStrapMat"));
@@ -145,8 +147,9 @@ public class MenuJobTests
         host.Do("click Enabled", "click Camera Options", "click First Person");
         Assert.Equal(1, PlayerPrefs.GetInt("IsCamFirstPerson"));
         Assert.False(Item("Third Person Camera Options").Enabled);
-        host.Do("click Third Person", "click Third Person Camera Options");
+        host.Do("click Third Person", "clickat 359 370");
         Assert.Equal(4, Engine.Screen.Count(i => i.Kind == "Slider"));
+        Assert.Equal(3.5f, Menu.GetComponent<SmoothFollow>().distance);
         Assert.True(Menu.GetComponent<SmoothFollow>().enabled);
         ScreenItem distance = Engine.Screen.Where(i => i.Kind == "Slider").ElementAt(1);
         float y = distance.Rect.y + 10;
