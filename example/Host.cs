@@ -122,7 +122,10 @@ public class Host
             PlayerScript ps = player.GetComponent<PlayerScript>();
             Animator anim = player.transform.Find("SaltoObj/TurnObj/NewSkateboard3").GetComponent<Animator>();
             SoundScript sound = player.transform.Find("Sounds").GetComponent<SoundScript>();
-            s.AppendLine($"[rider] at {player.transform.position} heading {player.transform.eulerAngles.y:F0} speed {ps.Speed:F1} grounded {ps.Grounded} state {anim.CurrentState}");
+            s.Append($"[rider] at {player.transform.position} heading {player.transform.eulerAngles.y:F0} speed {ps.Speed:F1} grounded {ps.Grounded} state {anim.CurrentState}");
+            // The balance meter's needle, -1 to 1, while the meter is shown.
+            GameObject needle = GameObject.Find("BalanceFront");
+            s.AppendLine(needle ? $" balance {(needle.transform.localEulerAngles.y + 180) % 360 / 90 - 2:F2}" : "");
             s.AppendLine($"[sound] rolling {(sound.DriveSource.isPlaying ? "playing" : "paused")} volume {sound.DriveSource.volume:F2}, slide {(sound.SlideSource.isPlaying ? "playing" : "stopped")}");
         }
         return s.ToString();

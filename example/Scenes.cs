@@ -61,6 +61,8 @@ public static class Scenes
         boxPfb = Obj("Box");
         Solid(boxPfb, new Vector3(4, 0.5f, 4), new Vector3(0, 0.25f, 0));
         Prefab(boxPfb);
+        // As the project's layer settings: the rider's body and its ragdoll don't collide.
+        Physics.IgnoreLayerCollision(RiderLayer, RiderLayer);
         Engine.Register(0, Menu);
         Engine.Register(1, () => Map(new Vector3(0, 0, 25), 0));
         Engine.Register(2, () => Map(new Vector3(12, 0, 30), -20));
@@ -187,7 +189,8 @@ public static class Scenes
         return g;
     }
 
-    // A 30 degree ramp up to a deck, its top edge carrying the coping (forward into the ramp).
+    // A 30 degree ramp up to a deck, its top edge carrying the coping (forward into the ramp, its
+    // pivot at one end as the scripts measure rails and copings from it).
     static GameObject Ramp(string name, Vector3 pos, float heading = 0)
     {
         GameObject ramp = Obj(name, null, pos, new Vector3(0, heading, 0));
@@ -197,9 +200,9 @@ public static class Scenes
         Solid(slope, new Vector3(width, 0.2f, length), new Vector3(0, -0.1f, 0));
         GameObject deck = Obj("Deck", ramp.transform, new Vector3(0, rise / 2, run + 2));
         Solid(deck, new Vector3(width, rise, 4));
-        GameObject coping = Obj("Coping", ramp.transform, new Vector3(0, rise + 0.2f, run), new Vector3(0, 180, 0));
+        GameObject coping = Obj("Coping", ramp.transform, new Vector3(width / 2, rise + 0.2f, run), new Vector3(0, 180, 0));
         coping.layer = CopingLayer;
-        Solid(coping, new Vector3(width, 0.4f, 0.4f), default, true);
+        Solid(coping, new Vector3(width, 0.4f, 0.4f), new Vector3(width / 2, 0, 0), true);
         coping.AddComponent<CopingScript>();
         return ramp;
     }

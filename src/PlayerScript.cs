@@ -495,6 +495,8 @@ public class PlayerScript : MonoBehaviour
 		Vector3 tmpEul = from.eulerAngles;
 		tmpEul = new Vector3(tmpEul.x, tmpEul.y + 90, tmpEul.z);
 		float angleFromTransInX = _transform.eulerAngles.y - tmpEul.y;
+		if (!(angleFromTransInX <= 180)) angleFromTransInX -= 360;
+		if (!(angleFromTransInX >= -180)) angleFromTransInX += 360;
 		// Rejects approach angles between 65 and 115 degrees and between -115 and -65 degrees,
 		// where the board meets the coping side-on.
 		if (!(angleFromTransInX <= 65))
@@ -551,6 +553,10 @@ public class PlayerScript : MonoBehaviour
 		BalanceSpeed = 0.4f;
 		BoardSliding = false;
 		Sliding = from;
+		// As for a rail in Slide, along the coping's long side, its x.
+		SlideDist = ((BoxCollider)from.GetComponent(typeof(BoxCollider))).size.x * 0.5f;
+		SlidePos = from.position + from.right * SlideDist;
+		SlideDist += 1.5f;
 		_rigidbody.isKinematic = true;
 		Speed = 5f;
 		// The target sits 0.9 units above the coping. The rider turns to run along from.right,

@@ -21,11 +21,12 @@ namespace StandIn
 
     public static class Engine
     {
-        public const float FrameTime = 1f / 60f;
+        public const float FrameTime = 1f / 60f, FixedStep = 0.02f;
         public static Action<string> Log = Console.WriteLine;
         public static List<ScreenItem> Screen = new List<ScreenItem>();
         public static bool QuitRequested;
         internal static int ActiveScene, FrameCount;
+        static float fixedTime;
         internal static int? PendingScene;
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<Object> PendingDestroy = new List<Object>();
@@ -46,7 +47,7 @@ namespace StandIn
             Objects.Clear(); PendingDestroy.Clear(); Coroutines.Clear(); Invokes.Clear(); builders.Clear();
             HeldKeys.Clear(); Fingers.Clear(); Screen.Clear();
             MousePoint = null; Tilt = Vector3.zero; PendingScene = null; QuitRequested = false; FrameCount = 0;
-            Time.time = 0; Time.timeScale = 1; Time.deltaTime = 0;
+            Time.time = 0; Time.timeScale = 1; Time.deltaTime = 0; fixedTime = 0;
             UnityEngine.Screen.width = 1280; UnityEngine.Screen.height = 720;
             UnityEngine.Physics.Reset();
             GUI.Reset();
@@ -104,6 +105,8 @@ namespace StandIn
             Time.time += Time.deltaTime;
             Input.BeginFrame();
             StartNew();
+            // As the engine: physics in fixed steps before Update, as many as the frame's time holds.
+            for (; fixedTime + FixedStep <= Time.time; fixedTime += FixedStep) UnityEngine.Physics.Simulate(FixedStep);
             foreach (MonoBehaviour b in Behaviours(true)) if (b && b.enabled) Call(b, "Update", null);
             foreach (Coroutine co in Coroutines.ToArray())
             {
@@ -120,7 +123,6 @@ namespace StandIn
             }
             foreach (GameObject g in Objects.ToArray())
                 if (g.IsLive && g.activeInHierarchy && g.GetComponent(typeof(Animator)) is Animator a && a.enabled) a.Tick();
-            UnityEngine.Physics.Simulate(Time.deltaTime);
             foreach (MonoBehaviour b in Behaviours(true)) if (b && b.enabled) Call(b, "LateUpdate", null);
             // As the engine: a press and a release are each handled in an input pass of OnGUI,
             // then the repaint pass draws the frame.

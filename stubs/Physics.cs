@@ -1,6 +1,7 @@
 // Stand-in for the engine's physics (UnityEngine: Rigidbody, Collider, BoxCollider, Physics,
-// LayerMask): gravity on bodies that are not kinematic, resting on the box colliders below them,
-// raycasts against box colliders, and OnTriggerEnter when a body's collider meets a trigger.
+// LayerMask): gravity on bodies that are not kinematic, resting on the box colliders below them
+// (but those of layers set to ignore each other), raycasts against box colliders, and
+// OnTriggerEnter when a body's collider meets a trigger.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -38,6 +39,14 @@ namespace UnityEngine
     {
         static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+        // The project's layer settings: bodies on these two layers don't collide.
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            ignored.Add((layer1, layer2));
+            ignored.Add((layer2, layer1));
+        }
 
         internal static void Reset() => touching = new HashSet<(Collider, Collider)>();
 
@@ -141,7 +150,7 @@ namespace UnityEngine
             {
                 if (!g.IsLive || !g.activeInHierarchy || !(g.GetComponent(typeof(Rigidbody)) is Rigidbody body)) continue;
                 Transform root = g.transform.root;
-                if (!body.isKinematic && dt > 0)
+                if (!body.isKinematic)
                 {
                     body.velocity += gravity * dt;
                     g.transform.position += body.velocity * dt;
@@ -178,7 +187,8 @@ namespace UnityEngine
             Box box = World(own);
             float h = own.size.y * 0.5f;
             Vector3 top = box.c + Vector3.up * h;
-            if (!Cast(top, Vector3.down, out RaycastHit hit, 2 * h + Math.Abs(body.velocity.y * dt), b => b.transform.root != root)) return;
+            if (!Cast(top, Vector3.down, out RaycastHit hit, 2 * h + Math.Abs(body.velocity.y * dt),
+                b => b.transform.root != root && !ignored.Contains((own.gameObject.layer, b.gameObject.layer)))) return;
             float sink = 2 * h - hit.distance;
             if (sink <= 0) return;
             body.transform.position += Vector3.up * sink;

@@ -147,14 +147,45 @@ public class CopingSoundAndTouchTests
     }
 
     [Fact]
-    public void BrakingIntoTheCopingSlidesAlongItWithTheBalanceMeter()
+    public void BrakingIntoTheCopingAtASlantSlidesAlongItToItsEnd()
     {
         Host host = Ride();
-        host.Do("hold UpArrow 2.2", "wait 0.9", "down DownArrow", "wait 0.1");
-        Assert.True(GameObject.Find("BalanceMeter"));
-        Assert.True(Sound.SlideSource.isPlaying);
-        Assert.Equal(90f, Rider.transform.eulerAngles.y, 1);
-        Assert.True(Rider.transform.position.y > GameObject.Find("Coping").transform.position.y);
+        SlantIntoTheCoping(host);
+        Transform coping = GameObject.Find("Coping").transform;
+        Assert.Equal(coping, Field(Rider, "Sliding"));
+        Assert.True(GameObject.Find("BalanceMeter") && Sound.SlideSource.isPlaying);
+        Assert.Equal(270f, Rider.transform.eulerAngles.y, 1);
+        KeepBalance(host, 1.2f);
+        Assert.Equal(coping, Field(Rider, "Sliding"));
+        KeepBalance(host, 1.5f);
+        Assert.Null(Field(Rider, "Sliding"));
+        Assert.True(Rider.transform.position.x < -5.5f);
+        host.Do("wait 1");
+        Assert.True(Rider.Grounded && !RagDoll);
+    }
+
+    [Fact]
+    public void TheCopingTakesASlantOnEitherMapAndNoHeadOnBrake()
+    {
+        Host host = Ride();
+        Rider.transform.rotation = Quaternion.Euler(0, 4, 0);
+        host.Do("hold UpArrow 2.95", "down DownArrow", "wait 0.3", "up DownArrow");
+        Assert.Null(Field(Rider, "Sliding"));
+        host = Start();
+        host.Do("clickat 690 288", "click Play Map", "wait 1", "hold RightArrow 0.17", "hold UpArrow 3.4", "down DownArrow", "wait 0.1", "up DownArrow");
+        Assert.Equal(GameObject.Find("Coping").transform, Field(Rider, "Sliding"));
+        KeepBalance(host, 1.2f);
+        Assert.NotNull(Field(Rider, "Sliding"));
+    }
+
+    [Fact]
+    public void TippingTowardTheDeckThrowsTheRiderOffTheCoping()
+    {
+        Host host = Ride();
+        SlantIntoTheCoping(host);
+        host.Do("hold LeftArrow 1.5");
+        Assert.Null(Field(Rider, "Sliding"));
+        Assert.True(RagDoll);
     }
 
     [Fact]
@@ -226,16 +257,20 @@ public class CalledFromOutsideTests
     }
 
     [Fact]
-    public void FallingOffTheCopingTowardTheRampDropsIn()
+    public void FallingOffTheCopingTowardTheRampDropsInAndRidesOn()
     {
         Host host = Ride();
-        host.Do("hold UpArrow 2.2", "wait 0.9", "down DownArrow", "wait 0.1", "up DownArrow");
-        Rider.FallOffSlide(1);
+        SlantIntoTheCoping(host);
+        Rider.FallOffSlide(-1);
         host.Do("wait 0.1");
         Assert.StartsWith("DropDown", RiderModel.GetComponent<Animator>().CurrentState);
         host.Do("wait 1");
-        Assert.False(RagDoll);
-        Assert.True(Rider.transform.position.z < GameObject.Find("Coping").transform.position.z);
+        Assert.Equal(0, Field(Rider, "LockForMove"));
+        Assert.True(Rider.Grounded && !RagDoll);
+        Assert.True(Rider.transform.position.z < GameObject.Find("Coping").transform.position.z - 1);
+        float heading = Rider.transform.eulerAngles.y;
+        host.Do("hold LeftArrow 0.3");
+        Assert.True(Mathf.Abs(Mathf.LerpAngle(heading, Rider.transform.eulerAngles.y, 1) - heading) > 15);
     }
 
     [Fact]

@@ -53,6 +53,24 @@ public static class Play
     // Rolls ahead for a second, then jumps with Space held for half a second of charge.
     public static void Jump(Host host) => host.Do("hold UpArrow 1", "down Space", "wait 0.5", "up Space");
 
+    // Up the ramp of map 1 at a slant from its right, braking into the coping, which the rider slides along to the left.
+    public static void SlantIntoTheCoping(Host host) =>
+        host.Do("hold RightArrow 0.15", "hold UpArrow 2.2", "hold LeftArrow 0.55", "hold UpArrow 0.45", "down DownArrow", "wait 0.1", "up DownArrow");
+
+    // Holds the arrow on the side that the balance needle leans to, as a player keeps the balance on a slide.
+    public static void KeepBalance(Host host, float seconds)
+    {
+        for (int i = 0; i < Host.ToFrames(seconds); i++)
+        {
+            float balance = (float)Field(Rider, "Balance");
+            Engine.Hold(KeyCode.LeftArrow, balance < -0.2f);
+            Engine.Hold(KeyCode.RightArrow, balance > 0.2f);
+            host.Frames(1);
+        }
+        Engine.Hold(KeyCode.LeftArrow, false);
+        Engine.Hold(KeyCode.RightArrow, false);
+    }
+
     // From the menu into a map in the given mode (0 timed, 1 S-K-A-T-E, 2 free run), the rider spawned.
     public static Host Ride(int mode = 0, bool onPC = true, string prefs = null, params (string, object)[] saved)
     {

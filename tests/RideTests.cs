@@ -152,9 +152,14 @@ public class TrickTests
         host.Do("down Alpha3", "wait 1.3");
         Assert.True(RagDoll);
         Assert.False(RiderModel.gameObject.activeInHierarchy);
-        host.Do("up Alpha3", "wait 1.5");
+        Assert.True(Rider.Grounded);
+        host.Do("wait 1.5");
         Assert.False(RagDoll);
         Assert.True(RiderModel.gameObject.activeInHierarchy);
+        Assert.Equal("SitIdle", RiderModel.GetComponent<Animator>().CurrentState);
+        host.Do("up Alpha3", "hold UpArrow 0.5");
+        Assert.False(RagDoll);
+        Assert.True(Rider.Grounded && Rider.Speed > 2);
         Assert.Equal(0, HudPoints);
     }
 }
