@@ -20,9 +20,11 @@ public static class Scenes
     static readonly string[] CategoryNames = { "Hat", "Shirt", "Pants" };
     static readonly string[] UnHooded = { "ChestNewShirt1", "ChestNewShirt2", "ChestNewShirt3" };
 
-    public static readonly string[] TrickStateNames = { "Indy", "Melon", "Nosegrab", "Tailgrab", "Method", "Japan", "Stalefish", "Mute", "NosePress", "TailPress", "Airwalk", "Rocket", "Slide1", "Slide2", "Slide3", "Slide4" };
-    public static readonly string[] TrickNames = { "Indy", "Melon", "Nosegrab", "Tailgrab", "Method", "Japan", "Stalefish", "Mute", "Nose Press", "Tail Press", "Airwalk", "Rocket Air", "Slide", "Slide", "Slide", "Slide" };
-    static readonly int[] TrickPoints = { 100, 100, 120, 120, 150, 150, 200, 200, 150, 150, 250, 250, 50, 50, 50, 50 };
+    // By the slots that PlayerScript reads: 1-8 air tricks, 9-12 slides, 13-16 the air tricks that
+    // Trick 9-12 start.
+    public static readonly string[] TrickStateNames = { "Indy", "Melon", "Nosegrab", "Tailgrab", "Method", "Japan", "Stalefish", "Mute", "Slide1", "Slide2", "Slide3", "Slide4", "NosePress", "TailPress", "Airwalk", "Rocket" };
+    public static readonly string[] TrickNames = { "Indy", "Melon", "Nosegrab", "Tailgrab", "Method", "Japan", "Stalefish", "Mute", "Slide", "Slide", "Slide", "Slide", "Nose Press", "Tail Press", "Airwalk", "Rocket Air" };
+    static readonly int[] TrickPoints = { 100, 100, 120, 120, 150, 150, 200, 200, 120, 120, 120, 120, 150, 150, 250, 250 };
 
     // Bone paths under rig/root, the same in the model and the ragdoll.
     static readonly string[] Bones =
@@ -353,7 +355,7 @@ public static class Scenes
         ps.TrickNames = (string[])TrickNames.Clone();
         ps.TrickPoints = (int[])TrickPoints.Clone();
         ps.IsGrab = new bool[16];
-        for (int i = 0; i < 12; i++) ps.IsGrab[i] = true;
+        for (int i = 0; i < 16; i++) ps.IsGrab[i] = true;
         ps.TrickTextures = Texs("Trick", 8);
         ps.SelectText = Tex("SelectText");
         ps.JumpCircle1Text = Tex("JumpCircle1Text");
@@ -382,20 +384,26 @@ public static class Scenes
         return player;
     }
 
-    // The transitions the rider's animator asset holds: Trick n goes to the nth trick state from
-    // the air, Trick 0 back to Fly; Fly true goes from the ground states to Fly, Fly false from Fly
-    // or a drop-in to SitIdle.
+    // The transitions the rider's animator asset holds: Trick n goes from the air to the air trick
+    // of slot n (1-8) or n + 4 (9-12), Trick 0 back to Fly; Slide n goes from Fly or a slide to
+    // slide n, and 0 back to Fly; Fly true goes from the ground states to Fly, Fly false from Fly or a drop-in to SitIdle.
     static void RiderAnimator(Animator anim)
     {
         HashSet<string> tricks = new HashSet<string>();
         for (int n = 1; n <= 12; n++)
         {
-            string state = TrickStateNames[n - 1];
+            string state = TrickStateNames[n <= 8 ? n - 1 : n + 3];
             int trick = n;
             tricks.Add(state);
             anim.Tags[state] = "Trick";
             anim.Transitions.Add((s => s == "Fly" || tricks.Contains(s), state, a => a.GetInteger("Trick") == trick));
         }
+        for (int n = 1; n <= 4; n++)
+        {
+            int slide = n;
+            anim.Transitions.Add((s => s == "Fly" || s.StartsWith("Slide"), "Slide" + n, a => a.GetInteger("Slide") == slide));
+        }
+        anim.Transitions.Add((s => s.StartsWith("Slide"), "Fly", a => a.GetInteger("Slide") == 0));
         anim.Transitions.Add((s => tricks.Contains(s), "Fly", a => a.GetInteger("Trick") == 0));
         anim.Transitions.Add((s => s == "SitIdle" || s == "Regular" || s == "Jump" || s.StartsWith("Sketchy"), "Fly", a => a.GetBool("Fly")));
         anim.Transitions.Add((s => s == "Fly" || s.StartsWith("DropDown"), "SitIdle", a => !a.GetBool("Fly")));

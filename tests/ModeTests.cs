@@ -37,7 +37,9 @@ public class ModeTests
     {
         string prefs = NewPrefs();
         Host host = Ride(prefs: prefs);
-        host.Do("hold UpArrow 2.2", "down Alpha5", "wait 2.15", "up Alpha5", "wait 0.5");
+        host.Do("hold UpArrow 2.2", "down Alpha9", "wait 2.15");
+        Assert.True(Shows("Nose Press"));
+        host.Do("up Alpha9", "wait 0.5");
         Assert.True(ShowsPart("Challenge Completed!\r\nHold a grab for 1 seconds\r\n+1000 points!"));
         Assert.Equal(1f, PlayerPrefs.GetFloat("Chal1"));
         host.Do("press Escape", "click Quit", "click Yes", "wait 0.5", "click More..", "click Challenges");
@@ -62,6 +64,22 @@ public class ModeTests
         BigLine(host);
         Assert.Equal(2, Carrier.ChallengeBoard[2]);
         Assert.True(ShowsPart("Land a combo of 1200 points"));
+    }
+
+    [Fact]
+    public void AHeldCopingSlideScoresAndCompletesTheSlideChallenge()
+    {
+        Host host = Ride();
+        host.Do("hold RightArrow 0.15", "hold UpArrow 2.2", "hold LeftArrow 0.5", "hold UpArrow 0.45", "down DownArrow", "wait 0.1", "up DownArrow");
+        KeepBalance(host, 0.5f);
+        Assert.Equal("Slide1", RiderModel.GetComponent<Animator>().CurrentState);
+        Assert.True(Shows("Slide"));
+        int points = int.Parse(Rider.PointsLabel.GetComponent<GUIText>().text);
+        KeepBalance(host, 5);
+        Assert.True(int.Parse(Rider.PointsLabel.GetComponent<GUIText>().text) > points + 300);
+        host.Do("press Space", "wait 2");
+        Assert.True(ShowsPart("Challenge Completed!\r\nSlide for 5 seconds"));
+        Assert.Equal(1f, PlayerPrefs.GetFloat("Chal3"));
     }
 
     [Fact]
