@@ -191,8 +191,9 @@ public static class Scenes
         return g;
     }
 
-    // A 30 degree ramp up to a deck, its top edge carrying the coping (forward into the ramp, its
-    // pivot at one end as the scripts measure rails and copings from it).
+    // A 30 degree ramp up to a deck, its top edge carrying the coping: forward into the ramp, its
+    // pivot at one end as the scripts measure rails and copings from it, and 0.9 below the height
+    // that the rider slides at, which puts the board on the lip.
     static GameObject Ramp(string name, Vector3 pos, float heading = 0)
     {
         GameObject ramp = Obj(name, null, pos, new Vector3(0, heading, 0));
@@ -202,9 +203,9 @@ public static class Scenes
         Solid(slope, new Vector3(width, 0.2f, length), new Vector3(0, -0.1f, 0));
         GameObject deck = Obj("Deck", ramp.transform, new Vector3(0, rise / 2, run + 2));
         Solid(deck, new Vector3(width, rise, 4));
-        GameObject coping = Obj("Coping", ramp.transform, new Vector3(width / 2, rise + 0.2f, run), new Vector3(0, 180, 0));
+        GameObject coping = Obj("Coping", ramp.transform, new Vector3(width / 2, rise - 0.34f, run), new Vector3(0, 180, 0));
         coping.layer = CopingLayer;
-        Solid(coping, new Vector3(width, 0.4f, 0.4f), new Vector3(width / 2, 0, 0), true);
+        Solid(coping, new Vector3(width, 0.4f, 0.4f), new Vector3(width / 2, 0.54f, 0), true);
         coping.AddComponent<CopingScript>();
         return ramp;
     }
