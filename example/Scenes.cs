@@ -387,7 +387,8 @@ public static class Scenes
 
     // The transitions the rider's animator asset holds: Trick n goes from the air to the air trick
     // of slot n (1-8) or n + 4 (9-12), Trick 0 back to Fly; Slide n goes from Fly or a slide to
-    // slide n, and 0 back to Fly; Fly true goes from the ground states to Fly, Fly false from Fly or a drop-in to SitIdle.
+    // slide n, and 0 back to Fly; Fly true goes from the ground states to Fly, Fly false from Fly
+    // or a drop-in to SitIdle.
     static void RiderAnimator(Animator anim)
     {
         HashSet<string> tricks = new HashSet<string>();

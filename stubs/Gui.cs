@@ -101,11 +101,7 @@ namespace UnityEngine
             return Holds("Button", position) && up && position.Contains(point);
         }
 
-        public static bool Button(Rect position, Texture image)
-        {
-            Record("Button", image ? image.name : "", position);
-            return Holds("Button", position) && up && position.Contains(point);
-        }
+        public static bool Button(Rect position, Texture image) => Button(position, image ? image.name : "");
 
         // True on every frame its own press is held over it.
         public static bool RepeatButton(Rect position, string text)
