@@ -290,7 +290,8 @@ public static class Scenes
             if (ragdoll && path == "ORG-hips")
             {
                 bone.layer = RiderLayer;
-                bone.AddComponent<Rigidbody>();
+                // The whole ragdoll's mass on its one body.
+                bone.AddComponent<Rigidbody>().mass = 20;
                 Solid(bone, new Vector3(0.4f, 0.3f, 0.3f));
             }
         }

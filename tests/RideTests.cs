@@ -153,6 +153,7 @@ public class TrickTests
         Assert.True(RagDoll);
         Assert.False(RiderModel.gameObject.activeInHierarchy);
         Assert.True(Rider.Grounded);
+        Assert.True(Vector3.Distance(GameObject.Find("RagDollPfb(Clone)").transform.Find("rig/root/ORG-hips").position, Rider.transform.position) < 3);
         host.Do("wait 1.5");
         Assert.False(RagDoll);
         Assert.True(RiderModel.gameObject.activeInHierarchy);
