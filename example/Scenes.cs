@@ -67,7 +67,7 @@ public static class Scenes
         Physics.IgnoreLayerCollision(RiderLayer, RiderLayer);
         Engine.Register(0, Menu);
         Engine.Register(1, () => Map(new Vector3(0, 0, 25), 0));
-        Engine.Register(2, () => Map(new Vector3(12, 0, 30), -20));
+        Engine.Register(2, () => Map(new Vector3(20, 0, 10), 90));
         Engine.Register(7, CustomMap);
     }
 

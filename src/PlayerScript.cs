@@ -1509,7 +1509,11 @@ public class PlayerScript : MonoBehaviour
 				if (!(tmp2 <= SlideDist)) ForceStopSlide();
 				CheckForJump();
 				_transform.Translate(Vector3.forward * Time.deltaTime * Speed);
-				if (Balance == 1f || Balance == -1f) FallOffSlide((int)Balance);
+				if (Balance == 1f || Balance == -1f)
+				{
+					FallOffSlide((int)Balance);
+					return;
+				}
 				if (!IsSlopeVert())
 				{
 					ForceStopSlide();

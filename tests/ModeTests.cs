@@ -190,10 +190,26 @@ public class CopingSoundAndTouchTests
         host.Do("hold UpArrow 2.95", "down DownArrow", "wait 0.3", "up DownArrow");
         Assert.Null(Field(Rider, "Sliding"));
         host = Start();
-        host.Do("clickat 690 288", "click Play Map", "wait 1", "hold RightArrow 0.17", "hold UpArrow 3.4", "down DownArrow", "wait 0.1", "up DownArrow");
+        host.Do("clickat 690 288", "click Play Map", "wait 1", "hold RightArrow 0.3", "hold UpArrow 1.9", "hold RightArrow 0.9", "hold UpArrow 0.79", "down DownArrow", "wait 0.1", "up DownArrow");
         Assert.Equal(GameObject.Find("Coping").transform, Field(Rider, "Sliding"));
         KeepBalance(host, 1.2f);
         Assert.NotNull(Field(Rider, "Sliding"));
+    }
+
+    [Fact]
+    public void TippingTowardTheRampDropsInAndTheRiderRidesOn()
+    {
+        Host host = Ride();
+        host.Do("hold RightArrow 0.15", "hold UpArrow 2.2", "hold LeftArrow 0.4", "hold UpArrow 0.5", "down DownArrow", "wait 0.1", "up DownArrow");
+        host.Do("hold RightArrow 1.6");
+        Assert.StartsWith("DropDown", RiderModel.GetComponent<Animator>().CurrentState);
+        host.Do("wait 1");
+        Assert.Equal(0, Field(Rider, "LockForMove"));
+        Assert.True(Rider.Grounded && !RagDoll);
+        Assert.True(Rider.transform.position.z < GameObject.Find("Coping").transform.position.z - 1);
+        float heading = Rider.transform.eulerAngles.y;
+        host.Do("hold LeftArrow 0.3");
+        Assert.True(Mathf.Abs(Mathf.LerpAngle(heading, Rider.transform.eulerAngles.y, 1) - heading) > 15);
     }
 
     [Fact]
@@ -272,23 +288,6 @@ public class CalledFromOutsideTests
         host.Do("wait 0.1");
         Assert.True(RagDoll);
         Assert.Null(Field(Rider, "Sliding"));
-    }
-
-    [Fact]
-    public void FallingOffTheCopingTowardTheRampDropsInAndRidesOn()
-    {
-        Host host = Ride();
-        SlantIntoTheCoping(host);
-        Rider.FallOffSlide(-1);
-        host.Do("wait 0.1");
-        Assert.StartsWith("DropDown", RiderModel.GetComponent<Animator>().CurrentState);
-        host.Do("wait 1");
-        Assert.Equal(0, Field(Rider, "LockForMove"));
-        Assert.True(Rider.Grounded && !RagDoll);
-        Assert.True(Rider.transform.position.z < GameObject.Find("Coping").transform.position.z - 1);
-        float heading = Rider.transform.eulerAngles.y;
-        host.Do("hold LeftArrow 0.3");
-        Assert.True(Mathf.Abs(Mathf.LerpAngle(heading, Rider.transform.eulerAngles.y, 1) - heading) > 15);
     }
 
     [Fact]
