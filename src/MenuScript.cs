@@ -188,7 +188,7 @@ public class MenuScript : MonoBehaviour
             // element.
             if (i != 0)
                 savestr = RuntimeServices.op_Addition(savestr, "-");
-            savestr = RuntimeServices.op_Addition(savestr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.UnboxSingle(PlayGUIPositions[i].x), ","), RuntimeServices.UnboxSingle(PlayGUIPositions[i].y)));
+            savestr = RuntimeServices.op_Addition(savestr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.UnboxSingle(PlayGUIPositions[i].x).ToString(System.Globalization.CultureInfo.InvariantCulture), ","), RuntimeServices.UnboxSingle(PlayGUIPositions[i].y).ToString(System.Globalization.CultureInfo.InvariantCulture)));
         }
         PlayerPrefs.SetString("GUIPositions", savestr);
         PlayerPrefs.SetInt("GUIColor", ActiveGUIColor);
@@ -216,8 +216,8 @@ public class MenuScript : MonoBehaviour
         for (int i = 0; i < valdivided.Length; i++)
         {
             string[] coordo = valdivided[i].Split(","[0]);
-            tmpgui[i].x = float.Parse(coordo[0]);
-            tmpgui[i].y = float.Parse(coordo[1]);
+            tmpgui[i].x = float.Parse(coordo[0], System.Globalization.CultureInfo.InvariantCulture);
+            tmpgui[i].y = float.Parse(coordo[1], System.Globalization.CultureInfo.InvariantCulture);
         }
         // Only as many entries as were stored are copied. Any elements past a shorter saved string
         // keep their current positions.
@@ -1762,7 +1762,7 @@ public class MenuScript : MonoBehaviour
         Color ToReturn;
         ToReturn = new Color();
         for (int i = 0; i < 4; i++)
-            ToReturn[i] = float.Parse(tmpstr[i]);
+            ToReturn[i] = float.Parse(tmpstr[i], System.Globalization.CultureInfo.InvariantCulture);
         return ToReturn;
     }
 }

@@ -184,7 +184,7 @@ public class MenuToMap : MonoBehaviour
     {
         int f = 0;
         TimeUp = false;
-        RightPlace = false;
+        RightPlace = true;
         ShowQuit = false;
         TimeLeft = 180f;
         PointsEarned = (int)f;

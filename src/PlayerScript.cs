@@ -774,7 +774,7 @@ public class PlayerScript : MonoBehaviour
 				{
 					FingerOnSpeed = 2;
 					// The brake button only gives -0.2. That is exactly VertAir's cut-off, so
-					// braking alone still allows vert airs.
+					// braking alone suppresses vert airs, and the coping is slid on instead.
 					VerInp = -0.2f;
 					tmpSpeed = true;
 				}

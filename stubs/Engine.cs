@@ -54,7 +54,6 @@ namespace StandIn
             // Twice, so that no key or button of before is down, or comes up, in the first frame.
             Input.BeginFrame();
             Input.BeginFrame();
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             PlayerPrefs.Load(prefsPath);
         }
 

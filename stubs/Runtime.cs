@@ -7,8 +7,9 @@ namespace Boo.Lang.Runtime
 {
     public static class RuntimeServices
     {
-        // The scripts' "+" on a string and anything else: the two joined as text.
-        public static string op_Addition(object lhs, object rhs) => Convert.ToString(lhs, CultureInfo.InvariantCulture) + Convert.ToString(rhs, CultureInfo.InvariantCulture);
+        // The scripts' "+" on a string and anything else: the two joined as text, numbers written as
+        // the device's culture writes them.
+        public static string op_Addition(object lhs, object rhs) => Convert.ToString(lhs) + Convert.ToString(rhs);
         public static float UnboxSingle(object value) => Convert.ToSingle(value, CultureInfo.InvariantCulture);
     }
 }

@@ -317,5 +317,7 @@ public class CalledFromOutsideTests
         Assert.Equal(180f, Carrier.TimeLeft);
         host.Do("wait 0.1");
         Assert.False(RagDoll);
+        host.Do("wait 1.5");
+        Assert.True(Shows("02:58"));
     }
 }

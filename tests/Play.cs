@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -13,8 +14,9 @@ public static class Play
 {
     public static string NewPrefs() => Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 
-    public static Host Start(string prefs = null, bool onPC = true, params (string key, object value)[] saved)
+    public static Host Start(string prefs = null, bool onPC = true, CultureInfo culture = null, params (string key, object value)[] saved)
     {
+        CultureInfo.CurrentCulture = culture ?? CultureInfo.InvariantCulture;
         prefs ??= NewPrefs();
         if (saved.Length > 0)
         {
@@ -74,7 +76,7 @@ public static class Play
     // From the menu into a map in the given mode (0 timed, 1 S-K-A-T-E, 2 free run), the rider spawned.
     public static Host Ride(int mode = 0, bool onPC = true, string prefs = null, params (string, object)[] saved)
     {
-        Host host = Start(prefs, onPC, saved);
+        Host host = Start(prefs, onPC, null, saved);
         for (int i = 0; i < mode; i++) host.Do("clickat 580 600");
         host.Do("click Play Map", "wait 1");
         Assert.NotNull(Rider);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -34,6 +35,13 @@ public class MenuRuleTests
         host.Do("click More..", "click Options", "click GUI Options");
         Assert.Equal(128f, Item("JumpCircle").Rect.x);
         Assert.Equal(0f, Item("Forward").Rect.x);
+
+        // Where the decimal point is a comma, the layout written at the first start reads back.
+        string prefs = NewPrefs();
+        Start(prefs, culture: new CultureInfo("de-DE"));
+        host = Start(prefs, culture: new CultureInfo("de-DE"));
+        host.Do("click More..", "click Options", "click GUI Options");
+        Assert.Equal(new Rect(25.6f, 324, 384, 384).ToString(), Item("JumpCircle").Rect.ToString());
     }
 
     [Fact]
@@ -43,6 +51,8 @@ public class MenuRuleTests
         Assert.Equal(new Color(0.25f, 0.5f, 0.75f, 1).ToString(), Menu.BoardMat.color.ToString());
         Assert.Equal("RGBA(0.100, 0.200, 0.300, 0.500)", Menu.SkinMats[0].color.ToString());
         Assert.Equal("RGBA(0.100, 0.200, 0.300, 0.500)", Menu.SkinMats[1].color.ToString());
+        Start(culture: new CultureInfo("de-DE"), saved: ("BoardCol", "RGBA(0.250, 0.500, 0.750, 1.000)"));
+        Assert.Equal(new Color(0.25f, 0.5f, 0.75f, 1).ToString(), Menu.BoardMat.color.ToString());
     }
 }
 
