@@ -2,8 +2,6 @@ using System.Collections;
 using UnityEngine;
 
 using UnityEngine.SceneManagement;
-using UnityEngine;
-using System.Collections;
 [System.Serializable]
 public class MenuToMap : MonoBehaviour
 {
@@ -119,12 +117,12 @@ public class MenuToMap : MonoBehaviour
         if (SceneManager.GetActiveScene().buildIndex == LastLevel)
         {
             GameObject tmp = GameObject.Find("CustomMap");
-            if ((bool)tmp)
+            if (tmp)
             {
                 StartCoroutine(((CreateCostumMapScript)tmp.GetComponent(typeof(CreateCostumMapScript))).Playable());
             }
         }
-        if ((bool)Commercial)
+        if (Commercial)
         {
             Commercial.SendMessage("RequestInterstitialLoad");
             TriedToLoadAd = true;
@@ -132,12 +130,12 @@ public class MenuToMap : MonoBehaviour
         // The scene must contain "SpawnPos". If it is missing, .transform is read from a null
         // object before the check below runs.
         Transform SpawnObj = GameObject.Find("SpawnPos").transform;
-        if ((bool)SpawnObj)
+        if (SpawnObj)
         {
             // Update and OnGUI do nothing until this is set, so a scene without a spawn point
             // shows no HUD.
             RightPlace = true;
-            player = (Transform)Instantiate(PlayerPfb, SpawnObj.position, SpawnObj.rotation).transform;
+            player = Instantiate(PlayerPfb, SpawnObj.position, SpawnObj.rotation).transform;
             ((PlayerScript)player.GetComponent(typeof(PlayerScript))).GUIPositions = GUIPositions;
             ((PlayerScript)player.GetComponent(typeof(PlayerScript))).GUIColor = GUIColor;
             ((PlayerScript)player.GetComponent(typeof(PlayerScript))).GUISizes = GUISizes;
@@ -152,9 +150,9 @@ public class MenuToMap : MonoBehaviour
             // tagged MainCamera.
             GameObject iscam = GameObject.FindWithTag("MainCamera");
             Transform cam = null;
-            if (!(Object)iscam)
+            if (!iscam)
             {
-                cam = (Transform)Instantiate(MainCamPfb, SpawnObj.position, SpawnObj.rotation).transform;
+                cam = Instantiate(MainCamPfb, SpawnObj.position, SpawnObj.rotation).transform;
             }
             else
             {
@@ -166,7 +164,7 @@ public class MenuToMap : MonoBehaviour
             // The iteration step runs after the emptiness check in the body. Each name is
             // therefore tested before its child is looked up and activated, and the first empty
             // name stops the loop without being looked up.
-            for (int i = 0; i < ItemNamesEnabled.Length; ((Transform)((Component)Model.Find(ItemNamesEnabled[i]))).gameObject.SetActive(true), i++)
+            for (int i = 0; i < ItemNamesEnabled.Length; Model.Find(ItemNamesEnabled[i]).gameObject.SetActive(true), i++)
             {
                 if (string.IsNullOrEmpty(ItemNamesEnabled[i]))
                 {
@@ -182,12 +180,11 @@ public class MenuToMap : MonoBehaviour
     /// </summary>
     public void InitializeThis()
     {
-        int f = 0;
         TimeUp = false;
         RightPlace = true;
         ShowQuit = false;
         TimeLeft = 180f;
-        PointsEarned = (int)f;
+        PointsEarned = 0;
         PointsEarnedText = "0";
         BeatRecord = false;
         QuitTo = 0;
@@ -199,10 +196,10 @@ public class MenuToMap : MonoBehaviour
         Exitting = false;
         // Removes a leftover ragdoll from the previous run, matched by its instantiated clone
         // name.
-        GameObject e = GameObject.Find("RagDollPfb(Clone)");
-        if ((bool)e)
+        GameObject rag = GameObject.Find("RagDollPfb(Clone)");
+        if (rag)
         {
-            Destroy(e);
+            Destroy(rag);
         }
         TimePlayed = 0;
         ShowFreeModeAd = false;
@@ -216,8 +213,8 @@ public class MenuToMap : MonoBehaviour
         if (GameMode == 1)
             LoadSkateSpot();
         Transform SpawnObj = GameObject.Find("SpawnPos").transform;
-        ((Transform)((Component)Camera.main).transform).position = SpawnObj.position;
-        ((Transform)((Component)Camera.main).transform).rotation = SpawnObj.rotation;
+        Camera.main.transform.position = SpawnObj.position;
+        Camera.main.transform.rotation = SpawnObj.rotation;
     }
 
     /// <summary>
@@ -226,19 +223,19 @@ public class MenuToMap : MonoBehaviour
     /// </summary>
     public void SkateRecord()
     {
-        int a = SkateCurrentSpotInt * 5 + SkateCurrentTrickInt;
-        Debug.Log("Spot = " + SkateCurrentSpotInt + " trick = " + SkateCurrentTrickInt + " total = " + a);
+        int total = SkateCurrentSpotInt * 5 + SkateCurrentTrickInt;
+        Debug.Log("Spot = " + SkateCurrentSpotInt + " trick = " + SkateCurrentTrickInt + " total = " + total);
         // Keyed per scene build index. A missing key reads as 0, so any first score above 0 counts
         // as a record.
-        int b = PlayerPrefs.GetInt("SkateScoreMap" + SceneManager.GetActiveScene().buildIndex);
-        EndString = "Your best S-K-A-T-E score is " + b + "/20";
-        if (a > b)
+        int best = PlayerPrefs.GetInt("SkateScoreMap" + SceneManager.GetActiveScene().buildIndex);
+        EndString = "Your best S-K-A-T-E score is " + best + "/20";
+        if (total > best)
         {
             BeatRecord = true;
-            PlayerPrefs.SetInt("SkateScoreMap" + SceneManager.GetActiveScene().buildIndex, a);
+            PlayerPrefs.SetInt("SkateScoreMap" + SceneManager.GetActiveScene().buildIndex, total);
             EndString = "You beat your own S-K-A-T-E score!";
         }
-        PointsEarned = a;
+        PointsEarned = total;
     }
 
     /// <summary>
@@ -250,10 +247,10 @@ public class MenuToMap : MonoBehaviour
         FallenDownTimes++;
         if (GameMode == 1)
         {
-            float a = Vector3.Distance(((Transform)((Component)player).transform).position, ((SkateParentScript)SkateParent.GetComponent(typeof(SkateParentScript))).SkateSpots[SkateCurrentSpotInt].position);
+            float dist = Vector3.Distance(player.position, ((SkateParentScript)SkateParent.GetComponent(typeof(SkateParentScript))).SkateSpots[SkateCurrentSpotInt].position);
             // The rider is sent back to the current spot only if the fall happened more than 18
             // units away from it.
-            if (a > 18f)
+            if (dist > 18f)
                 LoadSkatePlayerPos();
             // Trick names collected so far are cleared, so a fall never counts toward the required
             // trick.
@@ -264,7 +261,7 @@ public class MenuToMap : MonoBehaviour
             SkateLetterTime = TimePlayed;
             if (SkateLetters >= 5)
             {
-                ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).enabled = false;
+                ((PlayerScript)player.GetComponent(typeof(PlayerScript))).enabled = false;
                 TimeUp = true;
                 SkateRecord();
             }
@@ -286,7 +283,7 @@ public class MenuToMap : MonoBehaviour
         // pass.
         if (SkateGUIShow >= 1)
             SkateGUIShow = 1;
-        ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).enabled = false;
+        ((PlayerScript)player.GetComponent(typeof(PlayerScript))).enabled = false;
     }
 
     /// <summary>
@@ -303,7 +300,7 @@ public class MenuToMap : MonoBehaviour
         }
         if (SkateGUIShow <= 0.3f)
             SkateGUIShow = 0.3f;
-        ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).enabled = true;
+        ((PlayerScript)player.GetComponent(typeof(PlayerScript))).enabled = true;
     }
 
     /// <summary>
@@ -330,7 +327,7 @@ public class MenuToMap : MonoBehaviour
             // target text built the same way in LoadSkateTrickText.
             if (LastTricksText.Equals(SkateCurrentTrickText))
             {
-                ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).Speed = .1f;
+                ((PlayerScript)player.GetComponent(typeof(PlayerScript))).Speed = .1f;
                 StartCoroutine(ExpandWindow());
                 if (SkateCurrentTrickInt < SkateMaxTricks)
                 {
@@ -348,7 +345,7 @@ public class MenuToMap : MonoBehaviour
                     // Pushes the trick index past the last one, so SkateRecord counts this final
                     // trick (total 20).
                     SkateCurrentTrickInt++;
-                    ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).enabled = false;
+                    ((PlayerScript)player.GetComponent(typeof(PlayerScript))).enabled = false;
                     SkateRecord();
                     TimeUp = true;
                 }
@@ -389,7 +386,7 @@ public class MenuToMap : MonoBehaviour
             ChallengeTime = Time.time + 4f;
             ChallengeBoard[0] = ChallengeBoard[0] + 1;
             // The tier is saved at once, so progress survives quitting mid-run.
-            PlayerPrefs.SetFloat("Chal0", (float)ChallengeBoard[0]);
+            PlayerPrefs.SetFloat("Chal0", ChallengeBoard[0]);
             // Pauses before checking the next challenge, so each completion banner stays on screen
             // for its own turn.
             yield return new WaitForSeconds(1.5f);
@@ -403,7 +400,7 @@ public class MenuToMap : MonoBehaviour
             ChallengePointsAll += ChallengePoints;
             ChallengeTime = Time.time + 4f;
             ChallengeBoard[1] = ChallengeBoard[1] + 1;
-            PlayerPrefs.SetFloat("Chal1", (float)ChallengeBoard[1]);
+            PlayerPrefs.SetFloat("Chal1", ChallengeBoard[1]);
             yield return new WaitForSeconds(1.5f);
         }
         if (ChallengeBoard[2] < 5 && !(combo <= ChallengeVals[2][ChallengeBoard[2]]))
@@ -415,7 +412,7 @@ public class MenuToMap : MonoBehaviour
             ChallengePointsAll += ChallengePoints;
             ChallengeTime = Time.time + 4f;
             ChallengeBoard[2] = ChallengeBoard[2] + 1;
-            PlayerPrefs.SetFloat("Chal2", (float)ChallengeBoard[2]);
+            PlayerPrefs.SetFloat("Chal2", ChallengeBoard[2]);
             yield return new WaitForSeconds(1.5f);
         }
         if (ChallengeBoard[3] < 5 && !(slide <= ChallengeVals[3][ChallengeBoard[3]]))
@@ -427,7 +424,7 @@ public class MenuToMap : MonoBehaviour
             ChallengePointsAll += ChallengePoints;
             ChallengeTime = Time.time + 4f;
             ChallengeBoard[3] = ChallengeBoard[3] + 1;
-            PlayerPrefs.SetFloat("Chal3", (float)ChallengeBoard[3]);
+            PlayerPrefs.SetFloat("Chal3", ChallengeBoard[3]);
             yield return new WaitForSeconds(1.5f);
         }
     }
@@ -438,7 +435,7 @@ public class MenuToMap : MonoBehaviour
         // does nothing on end screens.
         if (!RightPlace || TimeUp)
             return;
-        if (SceneManager.GetActiveScene().buildIndex > 0 && (bool)Commercial)
+        if (SceneManager.GetActiveScene().buildIndex > 0 && Commercial)
         {
             Commercial.SendMessage("HideBanner");
             Commercial.SendMessage("DestroySmartBanner");
@@ -461,7 +458,7 @@ public class MenuToMap : MonoBehaviour
                 }
                 ShowQuit = !ShowQuit;
                 Sounds.GamePaused(ShowQuit);
-                ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).enabled = !ShowQuit;
+                ((PlayerScript)player.GetComponent(typeof(PlayerScript))).enabled = !ShowQuit;
                 if (ShowQuit)
                     Time.timeScale = 0;
                 else
@@ -474,7 +471,7 @@ public class MenuToMap : MonoBehaviour
             {
                 // While a points label is still showing, the end waits at 0:00 so the pending
                 // trick can still add its points.
-                if ((bool)((PlayerScript)player.GetComponent(typeof(PlayerScript))).PointsLabel)
+                if (((PlayerScript)player.GetComponent(typeof(PlayerScript))).PointsLabel)
                 {
                     TimeLeft = 0;
                     TimeString = "0:00";
@@ -482,39 +479,39 @@ public class MenuToMap : MonoBehaviour
                 }
                 TimeUp = true;
                 Sounds.GamePaused(true);
-                ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).enabled = false;
-                ((Component)player).GetComponent<Rigidbody>().isKinematic = true;
+                ((PlayerScript)player.GetComponent(typeof(PlayerScript))).enabled = false;
+                player.GetComponent<Rigidbody>().isKinematic = true;
                 EarnedSkillPoint = false;
                 AcumTotal = PlayerPrefs.GetInt("AccPoints");
-                int a = 0;
+                int level = 0;
                 // Skill point n is earned at n*10000 + 4000*n*n accumulated points: 14,000 for the
                 // first, 36,000 for the second, 66,000 for the third, up to 30.
-                for (; a < 30; a++)
+                for (; level < 30; level++)
                 {
-                    int b = (a + 1) * 10000 + 4000 * (a + 1) * (a + 1);
+                    int needed = (level + 1) * 10000 + 4000 * (level + 1) * (level + 1);
                     // The first threshold not yet reached sets the current level. If this run's
                     // points cross it, the level goes up by one.
-                    if (AcumTotal < b)
+                    if (AcumTotal < needed)
                     {
-                        if (AcumTotal + PointsEarned + ChallengePointsAll >= b)
+                        if (AcumTotal + PointsEarned + ChallengePointsAll >= needed)
                         {
                             EarnedSkillPoint = true;
-                            a++;
+                            level++;
                         }
                         break;
                     }
                 }
                 // If all 30 thresholds were already passed, the loop ends with 30. The ad screen
                 // treats 30 as maxed out.
-                HaveSkillPoints = a;
+                HaveSkillPoints = level;
                 // Challenge points count toward the skill total but not toward the map high score.
                 AcumTotal = AcumTotal + PointsEarned;
                 AcumTotal = AcumTotal + ChallengePointsAll;
                 PlayerPrefs.SetInt("AccPoints", AcumTotal);
                 if (SceneManager.GetActiveScene().buildIndex != LastLevel)
                 {
-                    int f = PlayerPrefs.GetInt("HighScoreMap" + SceneManager.GetActiveScene().buildIndex);
-                    if (PointsEarned > f)
+                    int record = PlayerPrefs.GetInt("HighScoreMap" + SceneManager.GetActiveScene().buildIndex);
+                    if (PointsEarned > record)
                     {
                         BeatRecord = true;
                         PlayerPrefs.SetInt("HighScoreMap" + SceneManager.GetActiveScene().buildIndex, PointsEarned);
@@ -525,7 +522,7 @@ public class MenuToMap : MonoBehaviour
                     if (BeatRecord)
                         EndString = EndString + "\r\n" + "\r\n" + "Thats a new record!";
                     else
-                        EndString = EndString + "\r\n" + "\r\n" + "Your record is " + f.ToString("n0");
+                        EndString = EndString + "\r\n" + "\r\n" + "Your record is " + record.ToString("n0");
                 }
                 else
                     EndString = "You scored " + PointsEarned + " points!" + "\r\n" + "\r\n" + "Highscores in Custom maps are not saved.";
@@ -539,9 +536,9 @@ public class MenuToMap : MonoBehaviour
                 if (LastSecTime != (int)TimeLeft)
                 {
                     LastSecTime = (int)TimeLeft;
-                    int g = (int)Mathf.Abs(TimeLeft / 60);
-                    int i = (int)(TimeLeft % 60);
-                    TimeString = g.ToString("00") + ":" + i.ToString("00");
+                    int minutes = (int)Mathf.Abs(TimeLeft / 60);
+                    int seconds = (int)(TimeLeft % 60);
+                    TimeString = minutes.ToString("00") + ":" + seconds.ToString("00");
                 }
             }
         }
@@ -566,7 +563,7 @@ public class MenuToMap : MonoBehaviour
         // The same spot also becomes the respawn point, so "Go to RP" brings the rider back here.
         player.position = ((SkateParentScript)SkateParent.GetComponent(typeof(SkateParentScript))).SkateSpots[SkateCurrentSpotInt].position;
         player.rotation = ((SkateParentScript)SkateParent.GetComponent(typeof(SkateParentScript))).SkateSpots[SkateCurrentSpotInt].rotation;
-        ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).ResetPlayer();
+        ((PlayerScript)player.GetComponent(typeof(PlayerScript))).ResetPlayer();
         Transform SpawnObj = GameObject.Find("SpawnPos").transform;
         SpawnObj.position = player.position;
         SpawnObj.rotation = player.rotation;
@@ -606,7 +603,7 @@ public class MenuToMap : MonoBehaviour
         // Font size follows screen width so text scales across devices. The same size is set again
         // after each larger heading.
         GUI.skin.label.fontSize = (int)(Screen.width * .03f);
-        Color a = GUI.color;
+        Color tmpcol = GUI.color;
         // While the menu scene loads, only the loading cover is drawn, so no button can be pressed
         // twice.
         if (Exitting)
@@ -629,7 +626,7 @@ public class MenuToMap : MonoBehaviour
                     GUI.Box(new Rect(0, 0, Screen.width, Screen.height), string.Empty);
                     if (GUI.Button(new Rect(Screen.width * .35f, Screen.height * .85f, Screen.width * .3f, Screen.height * .1f), "Back to menu"))
                     {
-                        if ((bool)Commercial)
+                        if (Commercial)
                             Commercial.SendMessage("RequestInterstitialShow");
                         Exitting = true;
                         // Cleared before the scene load so Update does not keep treating the run
@@ -638,7 +635,7 @@ public class MenuToMap : MonoBehaviour
                         Time.timeScale = 1;
                         SceneManager.LoadScene(0);
                     }
-                    Color b = GUI.color;
+                    Color tmpcol2 = GUI.color;
                     GUI.color = Color.red;
                     GUI.skin.label.fontSize = (int)(Screen.width * .06f);
                     // The colour is not reset between letters. Once one letter is green all later
@@ -659,7 +656,7 @@ public class MenuToMap : MonoBehaviour
                     if (SkateLetters < 5)
                         GUI.color = Color.green;
                     GUI.Label(new Rect(Screen.width * .575f, Screen.height * .38f, Screen.width * .05f, Screen.height * .7f), "E");
-                    GUI.color = b;
+                    GUI.color = tmpcol2;
                     GUI.skin.label.fontSize = (int)(Screen.width * .05f);
                     // Fewer than 5 letters at game end means every trick was landed.
                     if (SkateLetters < 5)
@@ -673,53 +670,53 @@ public class MenuToMap : MonoBehaviour
                 }
                 // Letter flash after a fall: alpha rises 0→1 over the first second, holds for one
                 // second, then falls to 0 by 3 s.
-                float f = TimePlayed - SkateLetterTime;
-                float g = 0;
-                if (f > 2 && f <= 3)
-                    g = 3 - f;
-                if (f > 1 && f <= 2)
-                    g = 1;
-                if (f <= 1)
-                    g = f;
-                if (f <= 3)
+                float sincelost = TimePlayed - SkateLetterTime;
+                float alpha = 0;
+                if (sincelost > 2 && sincelost <= 3)
+                    alpha = 3 - sincelost;
+                if (sincelost > 1 && sincelost <= 2)
+                    alpha = 1;
+                if (sincelost <= 1)
+                    alpha = sincelost;
+                if (sincelost <= 3)
                 {
-                    Color b = GUI.color;
+                    Color tmpcol2 = GUI.color;
                     GUI.color = Color.red;
-                    GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, g);
+                    GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
                     GUI.skin.label.fontSize = (int)(Screen.width * .06f);
                     if (SkateLetters < 1)
                     {
                         GUI.color = Color.green;
-                        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, g);
+                        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
                     }
                     GUI.Label(new Rect(Screen.width * .375f, Screen.height * .38f, Screen.width * .05f, Screen.height * .7f), "S");
                     if (SkateLetters < 2)
                     {
                         GUI.color = Color.green;
-                        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, g);
+                        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
                     }
                     GUI.Label(new Rect(Screen.width * .425f, Screen.height * .38f, Screen.width * .05f, Screen.height * .7f), "K");
                     if (SkateLetters < 3)
                     {
                         GUI.color = Color.green;
-                        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, g);
+                        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
                     }
                     GUI.Label(new Rect(Screen.width * .475f, Screen.height * .38f, Screen.width * .05f, Screen.height * .7f), "A");
                     if (SkateLetters < 4)
                     {
                         GUI.color = Color.green;
-                        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, g);
+                        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
                     }
                     GUI.Label(new Rect(Screen.width * .525f, Screen.height * .38f, Screen.width * .05f, Screen.height * .7f), "T");
                     if (SkateLetters < 5)
                     {
                         GUI.color = Color.green;
-                        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, g);
+                        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
                     }
                     GUI.Label(new Rect(Screen.width * .575f, Screen.height * .38f, Screen.width * .05f, Screen.height * .7f), "E");
                     GUI.skin.label.fontSize = (int)(Screen.width * .03f);
                     GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
-                    GUI.color = b;
+                    GUI.color = tmpcol2;
                 }
                 // The trick target shows only while the overlay is fully collapsed. Its height is
                 // scaled by screen width, unlike the timer label.
@@ -727,7 +724,7 @@ public class MenuToMap : MonoBehaviour
                 {
                     GUI.color = GUIColor;
                     GUI.Label(new Rect(Screen.width * GUIPositions[9].x, Screen.height * GUIPositions[9].y, Screen.width * GUISizes[9].x, Screen.width * GUISizes[9].y), "Trick To Do: " + "\r\n" + SkateCurrentTrickText);
-                    GUI.color = a;
+                    GUI.color = tmpcol;
                 }
                 if (SkateGUIShow > 0.3f)
                 {
@@ -742,7 +739,7 @@ public class MenuToMap : MonoBehaviour
                         GUI.Label(new Rect(Screen.width * .1f, Screen.height * .47f, Screen.width * .4f, Screen.height * .1f), "Spot  " + (SkateCurrentSpotInt + 1) + "/4");
                         GUI.Label(new Rect(Screen.width * .1f, Screen.height * .54f, Screen.width * .4f, Screen.height * .1f), "Trick " + (SkateCurrentTrickInt + 1) + "/5");
                         GUI.Label(new Rect(Screen.width * .5f, Screen.height * .4f, Screen.width * .4f, Screen.height * .5f), "Next Trick:" + "\r\n" + SkateCurrentTrickText);
-                        Color b = GUI.color;
+                        Color tmpcol2 = GUI.color;
                         GUI.color = Color.red;
                         GUI.skin.label.fontSize = (int)(Screen.width * .06f);
                         if (SkateLetters < 1)
@@ -760,7 +757,7 @@ public class MenuToMap : MonoBehaviour
                         if (SkateLetters < 5)
                             GUI.color = Color.green;
                         GUI.Label(new Rect(Screen.width * .575f, Screen.height * .22f, Screen.width * .05f, Screen.height * .7f), "E");
-                        GUI.color = b;
+                        GUI.color = tmpcol2;
                         GUI.skin.label.fontSize = (int)(Screen.width * .03f);
                         if (GUI.Button(new Rect(Screen.width * .35f, Screen.height * .85f, Screen.width * .3f, Screen.height * .1f), "Next"))
                         {
@@ -779,8 +776,8 @@ public class MenuToMap : MonoBehaviour
                 if (GUI.Button(new Rect(0, 0, Screen.width, Screen.height), "Click to Continue"))
                 {
                     ShowFreeModeAd = false;
-                    if ((bool)Commercial)
-                        Destroy((Object)Commercial.gameObject);
+                    if (Commercial)
+                        Destroy(Commercial.gameObject);
                     Time.timeScale = 1;
                     TriedToLoadAd = false;
                 }
@@ -792,30 +789,30 @@ public class MenuToMap : MonoBehaviour
                 GUI.DrawTexture(new Rect(Screen.width * .25f, Screen.height * .5f, Screen.width * .5f, Screen.height * .08f), greytext);
                 // Bar ends are the thresholds around the current level. Example: level 1 gives
                 // 14,000 to 36,000.
-                int i = HaveSkillPoints * 10000 + 4000 * HaveSkillPoints * HaveSkillPoints;
-                GUI.Label(new Rect(Screen.width * .05f, Screen.height * .5f, Screen.width * .2f, Screen.height * .1f), i.ToString("n0"));
-                int r = (HaveSkillPoints + 1) * 10000 + 4000 * (HaveSkillPoints + 1) * (HaveSkillPoints + 1);
-                GUI.Label(new Rect(Screen.width * .75f, Screen.height * .5f, Screen.width * .2f, Screen.height * .1f), r.ToString("n0"));
+                int startacum = HaveSkillPoints * 10000 + 4000 * HaveSkillPoints * HaveSkillPoints;
+                GUI.Label(new Rect(Screen.width * .05f, Screen.height * .5f, Screen.width * .2f, Screen.height * .1f), startacum.ToString("n0"));
+                int endacum = (HaveSkillPoints + 1) * 10000 + 4000 * (HaveSkillPoints + 1) * (HaveSkillPoints + 1);
+                GUI.Label(new Rect(Screen.width * .75f, Screen.height * .5f, Screen.width * .2f, Screen.height * .1f), endacum.ToString("n0"));
                 // Fill is the share of that range already reached. Example: 25,000 of
                 // 14,000–36,000 fills half of the bar width.
-                float w = (Screen.width * .5f) / (r - i) * (AcumTotal - i);
+                float tmpwidth = (Screen.width * .5f) / (endacum - startacum) * (AcumTotal - startacum);
                 if (HaveSkillPoints == 30)
-                    w = Screen.width * .5f;
-                GUI.DrawTexture(new Rect(Screen.width * .25f, Screen.height * .5f, w, Screen.height * .08f), yeltext);
+                    tmpwidth = Screen.width * .5f;
+                GUI.DrawTexture(new Rect(Screen.width * .25f, Screen.height * .5f, tmpwidth, Screen.height * .08f), yeltext);
                 GUI.Label(new Rect(Screen.width * .3f, Screen.height * .5f, Screen.width * .4f, Screen.height * .1f), AcumTotal.ToString("n0"));
-                string x = "Get another " + (r - AcumTotal).ToString("n0") + " accumulated points to earn a new skill point!";
+                string tmptext = "Get another " + (endacum - AcumTotal).ToString("n0") + " accumulated points to earn a new skill point!";
                 if (HaveSkillPoints == 30)
-                    x = "You have already earned all the skill points.";
+                    tmptext = "You have already earned all the skill points.";
                 if (EarnedSkillPoint)
-                    x = "You earned a new skill point!";
-                GUI.Label(new Rect(Screen.width * .2f, Screen.height * .3f, Screen.width * .6f, Screen.height * .2f), x);
+                    tmptext = "You earned a new skill point!";
+                GUI.Label(new Rect(Screen.width * .2f, Screen.height * .3f, Screen.width * .6f, Screen.height * .2f), tmptext);
                 // The button is disabled for half a second after the screen opens, so the tap that
                 // opened it cannot also press it.
                 if (!(Time.time >= EnableAtTime))
                     GUI.enabled = false;
                 if (GUI.Button(new Rect(Screen.width * .35f, Screen.height * .85f, Screen.width * .3f, Screen.height * .1f), "Back to menu"))
                 {
-                    if ((bool)Commercial)
+                    if (Commercial)
                         Commercial.SendMessage("RequestInterstitialShow");
                     Exitting = true;
                     Time.timeScale = 1;
@@ -845,12 +842,12 @@ public class MenuToMap : MonoBehaviour
                 if (QuitTo != 0)
                 {
                     GUI.Box(new Rect(Screen.width * .3f, Screen.height * .3f, Screen.width * .4f, Screen.height * .4f), string.Empty);
-                    string y = "exit the game?";
+                    string question = "exit the game?";
                     if (QuitTo == 2)
-                        y = "set the Respawn position to here?";
+                        question = "set the Respawn position to here?";
                     if (QuitTo == 3)
-                        y = "go to the Respawn position?";
-                    GUI.Label(new Rect(Screen.width * .3f, Screen.height * .33f, Screen.width * .38f, Screen.height * .2f), "Are you sure you want to " + y);
+                        question = "go to the Respawn position?";
+                    GUI.Label(new Rect(Screen.width * .3f, Screen.height * .33f, Screen.width * .38f, Screen.height * .2f), "Are you sure you want to " + question);
                     if (GUI.Button(new Rect(Screen.width * .31f, Screen.height * .55f, Screen.width * .18f, Screen.height * .1f), "Yes"))
                     {
                         if (QuitTo == 1)
@@ -859,10 +856,10 @@ public class MenuToMap : MonoBehaviour
                             QuitTo = 0;
                             ShowQuit = false;
                             Time.timeScale = 1;
-                            ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).enabled = true;
+                            ((PlayerScript)player.GetComponent(typeof(PlayerScript))).enabled = true;
                             // The interstitial is requested only if a load was started this run,
                             // and only once.
-                            if ((bool)Commercial && TriedToLoadAd)
+                            if (Commercial && TriedToLoadAd)
                             {
                                 Commercial.SendMessage("RequestInterstitialShow");
                                 TriedToLoadAd = false;
@@ -878,22 +875,22 @@ public class MenuToMap : MonoBehaviour
                             ShowQuit = false;
                             Time.timeScale = 1;
                             Sounds.GamePaused(false);
-                            ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).enabled = true;
+                            ((PlayerScript)player.GetComponent(typeof(PlayerScript))).enabled = true;
                         }
                         if (QuitTo == 3)
                         {
                             QuitTo = 0;
                             Transform SpawnObj = GameObject.Find("SpawnPos").transform;
                             // Ends any fall or trick state before the rider is moved.
-                            StartCoroutine(((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).Fall(false));
+                            StartCoroutine(((PlayerScript)player.GetComponent(typeof(PlayerScript))).Fall(false));
                             player.position = SpawnObj.position;
                             player.rotation = SpawnObj.rotation;
-                            ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).ResetCamAndTrail();
+                            ((PlayerScript)player.GetComponent(typeof(PlayerScript))).ResetCamAndTrail();
                             LastTricksText = string.Empty;
                             ShowQuit = false;
                             Time.timeScale = 1;
                             Sounds.GamePaused(false);
-                            ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).enabled = true;
+                            ((PlayerScript)player.GetComponent(typeof(PlayerScript))).enabled = true;
                         }
                     }
                     if (GUI.Button(new Rect(Screen.width * .51f, Screen.height * .55f, Screen.width * .18f, Screen.height * .1f), "No"))
@@ -917,7 +914,7 @@ public class MenuToMap : MonoBehaviour
                     GUI.Label(new Rect(Screen.width * .31f, Screen.height * .4f, Screen.width * .38f, Screen.height * .1f), "Respawn Position (RP)");
                     // "Set RP" works only while the rider is on the ground, so a respawn point is
                     // never placed in mid-air.
-                    if (!((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).Grounded)
+                    if (!((PlayerScript)player.GetComponent(typeof(PlayerScript))).Grounded)
                         GUI.enabled = false;
                     if (GUI.Button(new Rect(Screen.width * .31f, Screen.height * .5f, Screen.width * .19f, Screen.height * .1f), "Set RP"))
                         QuitTo = 2;
@@ -929,7 +926,7 @@ public class MenuToMap : MonoBehaviour
                         QuitTo = 1;
                     if (GUI.Button(new Rect(Screen.width * .5f, Screen.height * .75f, Screen.width * .19f, Screen.height * .1f), "Resume"))
                     {
-                        ((PlayerScript)((Component)player).GetComponent(typeof(PlayerScript))).enabled = true;
+                        ((PlayerScript)player.GetComponent(typeof(PlayerScript))).enabled = true;
                         ShowQuit = false;
                         Time.timeScale = 1;
                         Sounds.GamePaused(false);
@@ -941,15 +938,15 @@ public class MenuToMap : MonoBehaviour
                 // 0, so the colour only changes there.
                 if (!(TimeLeft > 10))
                     GUI.color = Color.red;
-                string as_ = TimeString;
+                string timetext = TimeString;
                 if (GameMode == 2)
-                    as_ = "Free Run Mode";
-                GUI.Label(new Rect(Screen.width * GUIPositions[9].x, Screen.height * GUIPositions[9].y, Screen.width * GUISizes[9].x, Screen.height * GUISizes[9].y), as_);
+                    timetext = "Free Run Mode";
+                GUI.Label(new Rect(Screen.width * GUIPositions[9].x, Screen.height * GUIPositions[9].y, Screen.width * GUISizes[9].x, Screen.height * GUISizes[9].y), timetext);
                 GUI.color = GUIColor;
                 // The letter game has no points counter.
                 if (GameMode != 1)
                     GUI.Label(new Rect(Screen.width * GUIPositions[10].x, Screen.height * GUIPositions[10].y, Screen.width * GUISizes[10].x, Screen.height * GUISizes[10].y), PointsEarnedText);
-                GUI.color = a;
+                GUI.color = tmpcol;
             }
         }
     }
