@@ -107,8 +107,8 @@ public class MenuScript : MonoBehaviour
 
     public IEnumerator Start()
     {
-        // -1 is SleepTimeout.NeverSleep, keeping the screen on while in the menu.
-        Screen.sleepTimeout = -1;
+        // Keeps the screen on while in the menu.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         CamStartPos = transform.position;
         CamStartRot = transform.eulerAngles;
         MakeSurCamSet();
@@ -528,21 +528,20 @@ public class MenuScript : MonoBehaviour
             else if (new Rect(Screen.width * 0.5f, Screen.height * 0.1f, Screen.width * 0.5f, Screen.height * 0.75f).Contains(Input.mousePosition))
                 Model.Rotate(Vector3.up * Time.deltaTime * GetDelta().x * -30);
             else
-                LastMousePos = new Vector2(0, 0);
+                LastMousePos = Vector2.zero;
 
         }
         // Ends any drag and resets the delta position for the next touch.
         if (Input.GetMouseButtonUp(0))
         {
             DragTexture = 0;
-            LastMousePos = new Vector2(0, 0);
+            LastMousePos = Vector2.zero;
         }
 
     }
     public virtual Vector2 GetDeltaPercent()//only used for editing GUI borders
     {
-        Vector2 ToReturn;
-        ToReturn = new Vector2();
+        Vector2 ToReturn = new Vector2();
         Vector2 tmpvec = GetDelta();
         ToReturn.x = tmpvec.x / Screen.width;
         ToReturn.y = tmpvec.y / Screen.height;
@@ -552,7 +551,7 @@ public class MenuScript : MonoBehaviour
     {
         // (0,0) means "no previous touch". The first call after a reset stores the current
         // position and returns a zero delta, so nothing jumps.
-        if (LastMousePos == new Vector2(0, 0))
+        if (LastMousePos == Vector2.zero)
             LastMousePos = Input.mousePosition;
         Vector3 deltapos = (Input.mousePosition - (Vector3)LastMousePos);
         LastMousePos = Input.mousePosition;
@@ -752,12 +751,12 @@ public class MenuScript : MonoBehaviour
         CamHeight = PlayerPrefs.GetFloat("CamHeight");
         CamDamping = PlayerPrefs.GetFloat("CamDamping");
         followobj = Model.Find("CamPos");
-        ((SmoothFollow)(object)((Component)transform).GetComponent(typeof(SmoothFollow))).enabled = true;
-        ((SmoothFollow)(object)((Component)transform).GetComponent(typeof(SmoothFollow))).target = followobj;
-        ((SmoothFollow)(object)((Component)transform).GetComponent(typeof(SmoothFollow))).distance = CamDistance;
-        ((SmoothFollow)(object)((Component)transform).GetComponent(typeof(SmoothFollow))).height = CamHeight;
-        ((SmoothFollow)(object)((Component)transform).GetComponent(typeof(SmoothFollow))).heightDamping = CamDamping;
-        ((SmoothFollow)(object)((Component)transform).GetComponent(typeof(SmoothFollow))).rotationDamping = CamDamping;
+        ((SmoothFollow)GetComponent(typeof(SmoothFollow))).enabled = true;
+        ((SmoothFollow)GetComponent(typeof(SmoothFollow))).target = followobj;
+        ((SmoothFollow)GetComponent(typeof(SmoothFollow))).distance = CamDistance;
+        ((SmoothFollow)GetComponent(typeof(SmoothFollow))).height = CamHeight;
+        ((SmoothFollow)GetComponent(typeof(SmoothFollow))).heightDamping = CamDamping;
+        ((SmoothFollow)GetComponent(typeof(SmoothFollow))).rotationDamping = CamDamping;
     }
 
     public virtual void StopCamOptions(bool save)
@@ -770,7 +769,7 @@ public class MenuScript : MonoBehaviour
             PlayerPrefs.SetFloat("CamHeight", CamHeight);
             PlayerPrefs.SetFloat("CamDamping", CamDamping);
         }
-        ((SmoothFollow)(object)((Component)transform).GetComponent(typeof(SmoothFollow))).enabled = false;
+        ((SmoothFollow)GetComponent(typeof(SmoothFollow))).enabled = false;
         transform.position = CamStartPos;
         transform.eulerAngles = CamStartRot;
         Model.eulerAngles = new Vector3(0, 180, 0);
@@ -872,12 +871,12 @@ public class MenuScript : MonoBehaviour
                 // Moves the follow point live so the slider effect shows at once. It sits 0.588
                 // above the model, shifted sideways by the offset.
                 tmpos.y += 0.588f;
-                tmpos += (Vector3)(Model.right * CamTargetX);
+                tmpos += Model.right * CamTargetX;
                 followobj.position = tmpos;
-                ((SmoothFollow)(object)((Component)transform).GetComponent(typeof(SmoothFollow))).distance = CamDistance;
-                ((SmoothFollow)(object)((Component)transform).GetComponent(typeof(SmoothFollow))).height = CamHeight;
-                ((SmoothFollow)(object)((Component)transform).GetComponent(typeof(SmoothFollow))).heightDamping = CamDamping;
-                ((SmoothFollow)(object)((Component)transform).GetComponent(typeof(SmoothFollow))).rotationDamping = CamDamping;
+                ((SmoothFollow)GetComponent(typeof(SmoothFollow))).distance = CamDistance;
+                ((SmoothFollow)GetComponent(typeof(SmoothFollow))).height = CamHeight;
+                ((SmoothFollow)GetComponent(typeof(SmoothFollow))).heightDamping = CamDamping;
+                ((SmoothFollow)GetComponent(typeof(SmoothFollow))).rotationDamping = CamDamping;
 
                 GUI.Label(new Rect(Screen.width * 0.55f, Screen.height * 0.25f, Screen.width * 0.3f, Screen.height * 0.2f), "Drag your finger here to see the damping effect.");
 
@@ -1465,15 +1464,13 @@ public class MenuScript : MonoBehaviour
                         if (tmptime > 2)
                             tmpalpha = 3 - tmptime;
 
-                        float tmp = tmpalpha;
                         Color tmpcol2 = GUI.color;
-                        tmpcol2.a = tmp;
+                        tmpcol2.a = tmpalpha;
                         GUI.color = tmpcol2;
                         GUI.Label(new Rect(Screen.width * 0.3f, Screen.height * 0.35f, Screen.width * 0.4f, Screen.height * 0.2f), "Drag GUI elements to move them");
                         // Full opacity is restored so later GUI drawing isn't faded.
-                        float tmp2 = 1;
                         Color tmpcol3 = GUI.color;
-                        tmpcol3.a = tmp2;
+                        tmpcol3.a = 1;
                         GUI.color = tmpcol3;
                     }
                 }
@@ -1738,16 +1735,16 @@ public class MenuScript : MonoBehaviour
     /// </summary>
     public virtual void SpawnMenuToMap()
     {
-        Transform a = Instantiate(MenuToMapPfb, transform.position, transform.rotation).transform;
-        DontDestroyOnLoad(a);
+        Transform mtm = Instantiate(MenuToMapPfb, transform.position, transform.rotation).transform;
+        DontDestroyOnLoad(mtm);
         for (int i = 0; i < AllCustomizations.Length; i++)
-            ((MenuToMap)(object)((Component)a).GetComponent(typeof(MenuToMap))).ItemNamesEnabled[i] = AllCustomizations[i].Custom[Selected[i]].name;
-        ((MenuToMap)(object)((Component)a).GetComponent(typeof(MenuToMap))).ChallengeBoard = ChallengeBoard;
-        ((MenuToMap)(object)((Component)a).GetComponent(typeof(MenuToMap))).GameMode = CurrentGameMode;
-        ((MenuToMap)(object)((Component)a).GetComponent(typeof(MenuToMap))).GUIPositions = PlayGUIPositions;
-        ((MenuToMap)(object)((Component)a).GetComponent(typeof(MenuToMap))).GUIColor = GUIColors[ActiveGUIColor];
-        ((MenuToMap)(object)((Component)a).GetComponent(typeof(MenuToMap))).GUISizes = PlayGUISizes;
-        ((MenuToMap)(object)((Component)a).GetComponent(typeof(MenuToMap))).Commercial = Commercial.gameObject;
+            ((MenuToMap)mtm.GetComponent(typeof(MenuToMap))).ItemNamesEnabled[i] = AllCustomizations[i].Custom[Selected[i]].name;
+        ((MenuToMap)mtm.GetComponent(typeof(MenuToMap))).ChallengeBoard = ChallengeBoard;
+        ((MenuToMap)mtm.GetComponent(typeof(MenuToMap))).GameMode = CurrentGameMode;
+        ((MenuToMap)mtm.GetComponent(typeof(MenuToMap))).GUIPositions = PlayGUIPositions;
+        ((MenuToMap)mtm.GetComponent(typeof(MenuToMap))).GUIColor = GUIColors[ActiveGUIColor];
+        ((MenuToMap)mtm.GetComponent(typeof(MenuToMap))).GUISizes = PlayGUISizes;
+        ((MenuToMap)mtm.GetComponent(typeof(MenuToMap))).Commercial = Commercial.gameObject;
     }
     /// <summary>
     /// Parses the text written by Color.ToString, "RGBA(r, g, b, a)". It needs four comma-separated
@@ -1759,8 +1756,7 @@ public class MenuScript : MonoBehaviour
         val = val.Replace("RGBA(", string.Empty);
         val = val.Replace(")", string.Empty);
         string[] tmpstr = val.Split(","[0]);
-        Color ToReturn;
-        ToReturn = new Color();
+        Color ToReturn = new Color();
         for (int i = 0; i < 4; i++)
             ToReturn[i] = float.Parse(tmpstr[i], System.Globalization.CultureInfo.InvariantCulture);
         return ToReturn;
