@@ -217,24 +217,24 @@ public class PlayerScript : MonoBehaviour
 			FirstPersonCamSetup();
 			Model.Find("NewSkateboard3/Head").gameObject.SetActive(false);
 			GameObject tmptrans = GameObject.FindWithTag("HatTag");
-			if ((bool)tmptrans) tmptrans.SetActive(false);
+			if (tmptrans) tmptrans.SetActive(false);
 			tmptrans = null;
 			tmptrans = Model.Find("NewSkateboard3/ChestNewJacket1").gameObject;
-			if ((bool)tmptrans && tmptrans.active)
+			if (tmptrans && tmptrans.active)
 			{
 				tmptrans.SetActive(false);
 				UnHoodedShirts[0].SetActive(true);
 			}
 			tmptrans = null;
 			tmptrans = Model.Find("NewSkateboard3/ChestNewJacket2").gameObject;
-			if ((bool)tmptrans && tmptrans.active)
+			if (tmptrans && tmptrans.active)
 			{
 				tmptrans.SetActive(false);
 				UnHoodedShirts[1].SetActive(true);
 			}
 			tmptrans = null;
 			tmptrans = Model.Find("NewSkateboard3/ChestNewJacket3").gameObject;
-			if ((bool)tmptrans && tmptrans.active)
+			if (tmptrans && tmptrans.active)
 			{
 				tmptrans.SetActive(false);
 				UnHoodedShirts[2].SetActive(true);
@@ -300,7 +300,7 @@ public class PlayerScript : MonoBehaviour
 		MainCam.localEulerAngles = new Vector3(27f, 0f, 0f);
 		if (RunningFakie)
 		{
-			if (Grounded || (bool)Sliding)
+			if (Grounded || Sliding)
 			{
 				MainCam.localPosition = new Vector3(-0.014f, 0.014f, -0.119f);
 				MainCam.localEulerAngles = new Vector3(27f, 0f, 13.5f);
@@ -316,10 +316,9 @@ public class PlayerScript : MonoBehaviour
 		MainCam.position = RagEye.position;
 		MainCam.parent = RagEye;
 		MainCam.position = RagEye.position;
-		float tmpy = MainCam.position.y + 0.15f;
 		Vector3 tmppos = MainCam.position;
-		tmppos.y = tmpy;
-		Vector3 _ = MainCam.position = tmppos;
+		tmppos.y += 0.15f;
+		MainCam.position = tmppos;
 		MainCam.rotation = RagEye.rotation;
 	}
 
@@ -333,12 +332,12 @@ public class PlayerScript : MonoBehaviour
 		JumpPower = 270f + tmpInt * 10f;
 		tmpInt = PlayerPrefs.GetInt("Skills1");
 		// SkillsVertAir divides Speed in VertAir, so a lower value means a higher vert point.
-		SkillsVertAir = 3f - (float)tmpInt * 0.15f;
+		SkillsVertAir = 3f - tmpInt * 0.15f;
 		tmpInt = PlayerPrefs.GetInt("Skills2");
 		SpinSpeed = 320f + tmpInt * 12.5f;
 		tmpInt = PlayerPrefs.GetInt("Skills3");
 		// SkillsBalance is the upper clamp on how fast the balance needle drifts in BalanceCalc.
-		SkillsBalance = 2.5f - (float)tmpInt * 0.15f;
+		SkillsBalance = 2.5f - tmpInt * 0.15f;
 		tmpInt = PlayerPrefs.GetInt("Skills4");
 		TopSpeed = 18f + tmpInt * 1f;
 		tmpInt = PlayerPrefs.GetInt("Skills5");
@@ -361,8 +360,8 @@ public class PlayerScript : MonoBehaviour
 	public virtual void DoRagDoll()
 	{
 		Transform mod = Model.Find("NewSkateboard3");
-		Transform skyart = Model.Find("NewSkateboard3/rig/root").transform;
-		Component[] modparts = skyart.GetComponentsInChildren(typeof(Transform));
+		Transform modroot = Model.Find("NewSkateboard3/rig/root").transform;
+		Component[] modparts = modroot.GetComponentsInChildren(typeof(Transform));
 		Transform rag = Instantiate<GameObject>(RagDollPfb,Model.position,Model.rotation).transform;
 		if (FirstPerson) RagEye = rag.Find("rig/root/ORG-hips/ORG-spine/ORG-chest/ORG-neck/Eyes");
 		int i = 0;
@@ -388,7 +387,7 @@ public class PlayerScript : MonoBehaviour
 			ragparts[i].transform.rotation = modparts[i].transform.rotation;
 			// Each ragdoll rigidbody gets a push along the facing direction. The push scales with
 			// Speed, so faster falls fling farther.
-			if ((bool)ragparts[i].GetComponent<Rigidbody>())
+			if (ragparts[i].GetComponent<Rigidbody>())
 				ragparts[i].GetComponent<Rigidbody>().AddForce(_transform.forward * 200f * Speed);
 		}
 		// The board is moved to the model's board pose and parented to the left foot. The helper
@@ -520,7 +519,7 @@ public class PlayerScript : MonoBehaviour
 			FallOffSlide(1);
 			return;
 		}
-		if ((bool)Sliding) StopSlide(Sliding);
+		if (Sliding) StopSlide(Sliding);
 		if (!IsState(FlyState))
 		{
 			Anim.SetBool("Fly", true);
@@ -529,10 +528,10 @@ public class PlayerScript : MonoBehaviour
 		// The snap position is aligned with the coping only along world-axis forwards. Any other
 		// facing keeps the rider's own x and z.
 		Vector3 tmppos = _transform.position;
-		if (from.forward == new Vector3(0f, 0f, 1f)) tmppos.z = from.position.z;
-		if (from.forward == new Vector3(0f, 0f, -1f)) tmppos.z = from.position.z;
-		if (from.forward == new Vector3(1f, 0f, 0f)) tmppos.x = from.position.x;
-		if (from.forward == new Vector3(-1f, 0f, 0f)) tmppos.x = from.position.x;
+		if (from.forward == Vector3.forward) tmppos.z = from.position.z;
+		if (from.forward == Vector3.back) tmppos.z = from.position.z;
+		if (from.forward == Vector3.right) tmppos.x = from.position.x;
+		if (from.forward == Vector3.left) tmppos.x = from.position.x;
 		tmppos.y = from.position.y;
 		// The branch that rolls the rider forward and pitches it 60 degrees needs fromramp false
 		// and a head-on hit within 15 degrees.
@@ -618,8 +617,7 @@ public class PlayerScript : MonoBehaviour
 		Anim.SetInteger("Manual", 0);
 		// Tilts the rider so its up vector points along the coping's forward.
 		_transform.rotation = Quaternion.FromToRotation(_transform.up, from.forward) * _transform.rotation;
-		float angle = 0f;
-		angle = Vector3.Angle(from.up, _transform.forward);
+		float angle = Vector3.Angle(from.up, _transform.forward);
 		// A temporary object probes the coping's up rotated by +angle and -angle. The rotation
 		// whose tip ends nearer to the rider's forward sets dir, the side the rider travels along
 		// the coping.
@@ -759,10 +757,9 @@ public class PlayerScript : MonoBehaviour
 				// Touch y is flipped to the GUI's top-left origin so it can be tested against the
 				// same rects that OnGUI draws.
 				tp.y = Screen.height - tp.y;
-				Rect rgo = default(Rect);
 				// Button height is scaled by screen width, not height, so buttons keep their
 				// aspect ratio on any screen.
-				rgo = new Rect(_ScreenWidth * GUIPositions[4].x, _ScreenHeight * GUIPositions[4].y, _ScreenWidth * GUISizes[4].x, _ScreenWidth * GUISizes[4].y);
+				Rect rgo = new Rect(_ScreenWidth * GUIPositions[4].x, _ScreenHeight * GUIPositions[4].y, _ScreenWidth * GUISizes[4].x, _ScreenWidth * GUISizes[4].y);
 				if (rgo.Contains(tp))
 				{
 					FingerOnSpeed = 1;
@@ -840,13 +837,12 @@ public class PlayerScript : MonoBehaviour
 				// Leaving a rail lifts the rider 0.2 units and ensures at least 5 speed, since
 				// Speed is raised to 4 and then incremented. Steering past 0.2 angles the exit by
 				// up to 20 degrees.
-				if ((bool)Sliding)
+				if (Sliding)
 				{
 					JumpFrom = 1;
-					float z = _transform.position.y + 0.2f;
 					Vector3 tmppos = _transform.position;
-					tmppos.y = z;
-					Vector3 _ = _transform.position = tmppos;
+					tmppos.y += 0.2f;
+					_transform.position = tmppos;
 					StopSlide(Sliding);
 					if (!(Speed > 4)) Speed = 4f;
 					Speed++;
@@ -881,8 +877,7 @@ public class PlayerScript : MonoBehaviour
 			{
 				Vector2 tp = Input.GetTouch(i).position;
 				tp.y = Screen.height - tp.y;
-				Rect jumpRect = default(Rect);
-				jumpRect = new Rect(_ScreenWidth * GUIPositions[0].x, _ScreenHeight * GUIPositions[0].y, _ScreenWidth * GUISizes[0].x, _ScreenWidth * GUISizes[0].y);
+				Rect jumpRect = new Rect(_ScreenWidth * GUIPositions[0].x, _ScreenHeight * GUIPositions[0].y, _ScreenWidth * GUISizes[0].x, _ScreenWidth * GUISizes[0].y);
 				// Only the first touch on the jump button counts, because of the break. If no
 				// touch is on it, the charge is reset.
 				if (jumpRect.Contains(tp))
@@ -894,14 +889,13 @@ public class PlayerScript : MonoBehaviour
 						float tmp = 1.5f - JumpCharge;
 						JumpFrom = 0;
 						if (Manual != 0) JumpFrom = 2;
-						if ((bool)Sliding)
+						if (Sliding)
 						{
 							JumpFrom = 1;
 							StopSlide(Sliding);
-							float z2 = _transform.position.y + 0.2f;
 							Vector3 tmppos2 = _transform.position;
-							tmppos2.y = z2;
-							Vector3 _ = _transform.position = tmppos2;
+							tmppos2.y += 0.2f;
+							_transform.position = tmppos2;
 							if (!(Speed > 4)) Speed = 4f;
 							Speed++;
 							if (HorInp > 0.2f || !(HorInp >= -0.2f))
@@ -1062,14 +1056,14 @@ public class PlayerScript : MonoBehaviour
 		{
 			noAngle = false;
 			tmpx = Mathf.Clamp(tmpx, 0f, 30f);
-			if ((bool)Sliding) Speed += tmpx * Time.deltaTime * 0.26f;
+			if (Sliding) Speed += tmpx * Time.deltaTime * 0.26f;
 			else Speed += tmpx * Time.deltaTime * 0.2f;
 		}
 		else if (!(tmpx >= -6))
 		{
 			noAngle = false;
 			tmpx = Mathf.Clamp(tmpx, -30f, 0f);
-			if ((bool)Sliding) Speed += tmpx * Time.deltaTime * 0.26f;
+			if (Sliding) Speed += tmpx * Time.deltaTime * 0.26f;
 			else Speed += tmpx * Time.deltaTime * 0.2f;
 		}
 		// Once uphill has drained speed below zero, a rider on the ground turns around fakie. On a
@@ -1077,18 +1071,18 @@ public class PlayerScript : MonoBehaviour
 		if (!(Speed >= 0))
 		{
 			Speed = 1f;
-			if (!(bool)Sliding)
+			if (!Sliding)
 			{
 				SwitchDir(true);
 				if (FirstPerson) SetCamFirstPerson();
 			}
 			else
 			{
-				if ((bool)Sliding)
+				if (Sliding)
 				{
 					if (noAngle) Speed = 0;
 				}
-				if ((bool)Sliding)
+				if (Sliding)
 				{
 					if (!noAngle) SwitchDir(false);
 				}
@@ -1140,21 +1134,19 @@ public class PlayerScript : MonoBehaviour
 			return;
 		}
 		Model.Rotate(Vector3.up * 180);
-		if ((bool)Sliding)
+		if (Sliding)
 		{
 			// LockWantedRot stays within 0..360.
 			LockWantedRot += 180;
 			if (LockWantedRot > 360) LockWantedRot -= 360;
-			float tmp = 0.1f;
 			// The BikeRail collider is shrunk and moved back for 0.2 seconds, then ResetBikeRail
 			// restores size z 1 and centre z 0.2.
 			Vector3 tmpvec = ((BoxCollider)_transform.Find("BikeRail").GetComponent(typeof(BoxCollider))).size;
-			tmpvec.z = tmp;
-			Vector3 __ = ((BoxCollider)_transform.Find("BikeRail").GetComponent(typeof(BoxCollider))).size = tmpvec;
-			float tmpVecB = -0.65f;
+			tmpvec.z = 0.1f;
+			((BoxCollider)_transform.Find("BikeRail").GetComponent(typeof(BoxCollider))).size = tmpvec;
 			Vector3 tmpVec = ((BoxCollider)_transform.Find("BikeRail").GetComponent(typeof(BoxCollider))).center;
-			tmpVec.z = tmpVecB;
-			Vector3 ___ = ((BoxCollider)_transform.Find("BikeRail").GetComponent(typeof(BoxCollider))).center = tmpVec;
+			tmpVec.z = -0.65f;
+			((BoxCollider)_transform.Find("BikeRail").GetComponent(typeof(BoxCollider))).center = tmpVec;
 			Invoke("ResetBikeRail", 0.2f);
 		}
 		if (Anim.GetInteger("Slide") == 1)
@@ -1184,14 +1176,12 @@ public class PlayerScript : MonoBehaviour
 
 	public virtual void ResetBikeRail()
 	{
-		float tmp = 1;
 		Vector3 tmpvec = ((BoxCollider)_transform.Find("BikeRail").GetComponent(typeof(BoxCollider))).size;
-		tmpvec.z = tmp;
-		Vector3 _ = ((BoxCollider)_transform.Find("BikeRail").GetComponent(typeof(BoxCollider))).size = tmpvec;
-		float tmpVecB = 0.2f;
+		tmpvec.z = 1;
+		((BoxCollider)_transform.Find("BikeRail").GetComponent(typeof(BoxCollider))).size = tmpvec;
 		Vector3 tmpVec = ((BoxCollider)_transform.Find("BikeRail").GetComponent(typeof(BoxCollider))).center;
-		tmpVec.z = tmpVecB;
-		Vector3 __ = ((BoxCollider)_transform.Find("BikeRail").GetComponent(typeof(BoxCollider))).center = tmpVec;
+		tmpVec.z = 0.2f;
+		((BoxCollider)_transform.Find("BikeRail").GetComponent(typeof(BoxCollider))).center = tmpVec;
 	}
 
 	/// <summary>
@@ -1202,7 +1192,7 @@ public class PlayerScript : MonoBehaviour
 	{
 		if (SaltoRotated != 0)
 		{
-			Quaternion modelrot = default(Quaternion);
+			Quaternion modelrot;
 			SaltoObj.Rotate(Vector3.right * SaltoRotated * SaltoDir * -1f);
 			modelrot = Model.rotation;
 			SaltoObj.Rotate(Vector3.right * SaltoRotated * SaltoDir);
@@ -1278,7 +1268,7 @@ public class PlayerScript : MonoBehaviour
 		BalanceSpeed += Time.deltaTime / 5;
 		BalanceSpeed = Mathf.Clamp(BalanceSpeed, 0.4f, SkillsBalance);
 		float tmpInp = 0f;
-		if ((bool)Sliding) tmpInp = HorInp;
+		if (Sliding) tmpInp = HorInp;
 		else
 		{
 			tmpInp = VerInp;
@@ -1302,7 +1292,7 @@ public class PlayerScript : MonoBehaviour
 		{
 			// On touch, rail balance input is inverted for the direction test only. The drift
 			// above has already used the raw value.
-			if ((bool)Sliding) tmpInp = tmpInp * -1f;
+			if (Sliding) tmpInp = tmpInp * -1f;
 		}
 		// The drift turns around once input is on the far side of the needle, so the needle is
 		// pushed back toward the input.
@@ -1355,7 +1345,7 @@ public class PlayerScript : MonoBehaviour
 			float mag = Speed;
 			// The approach speed is at least 2 units per second.
 			if (!(Speed >= 2)) mag = 2f;
-			if ((bool)Sliding) LockWantedPos += _transform.forward * Time.deltaTime * mag * 0.3f;
+			if (Sliding) LockWantedPos += _transform.forward * Time.deltaTime * mag * 0.3f;
 			_transform.position = Vector3.MoveTowards(_transform.position, LockWantedPos, Time.deltaTime * mag);
 		}
 		else
@@ -1406,7 +1396,7 @@ public class PlayerScript : MonoBehaviour
 				LockForMove = 0;
 				LockWantedPos = Vector3.zero;
 				Model.localEulerAngles = new Vector3(0f, Model.localEulerAngles.y, 0f);
-				if ((bool)Sliding)
+				if (Sliding)
 				{
 					// After locking on, the slide stops if the rider is more than 1 unit beyond
 					// both the rail's z and x collider sizes.
@@ -1430,8 +1420,8 @@ public class PlayerScript : MonoBehaviour
 	/// </summary>
 	public virtual void StartTranny(Transform tranny)
 	{
-		if ((bool)Trannying) return;
-		if ((bool)Sliding) return;
+		if (Trannying) return;
+		if (Sliding) return;
 		if (IsState(StateDropLeft)) return;
 		if (IsState(StateDropRight)) return;
 		Trannying = tranny;
@@ -1498,7 +1488,7 @@ public class PlayerScript : MonoBehaviour
 			GetHorAndVerInp();
 			SpeedFromAngle();
 			BalanceCalc();
-			if ((bool)Sliding)
+			if (Sliding)
 			{
 				tmp = Speed / TopSpeed;
 				Sounds.SlideSoundVol(tmp);
@@ -1544,7 +1534,7 @@ public class PlayerScript : MonoBehaviour
 		}
 		else
 		{
-			if ((bool)BalanceMeter)
+			if (BalanceMeter)
 			{
 				if (BalanceMeter.gameObject.activeInHierarchy) BalanceMeter.gameObject.SetActive(false);
 			}
@@ -1558,7 +1548,7 @@ public class PlayerScript : MonoBehaviour
 		Anim.SetFloat("Turn", HorInp);
 		Anim.SetFloat("Speed", VerInp);
 		Anim.SetFloat("Crouch", JumpCharge);
-		if ((bool)Trannying)
+		if (Trannying)
 		{
 			CheckForTricks();
 			FlipHorAndFlipVer();
@@ -1612,7 +1602,7 @@ public class PlayerScript : MonoBehaviour
 				}
 				// A points label still open while grounded and not in a manual means a trick was
 				// landed without finishing, so it counts as a fall.
-				if ((bool)PointsLabel && Manual == 0)
+				if (PointsLabel && Manual == 0)
 				{
 					StartCoroutine(Fall(true));
 					return;
@@ -1640,7 +1630,7 @@ public class PlayerScript : MonoBehaviour
 				{
 					if (FirstPerson) SetCamFirstPerson();
 					DoTrailRend(false);
-					if ((bool)BalanceMeter) BalanceMeter.gameObject.SetActive(false);
+					if (BalanceMeter) BalanceMeter.gameObject.SetActive(false);
 					Anim.SetBool("Fly", true);
 					if (Manual == 0) TrickPointsThisFly = tmpMoving;
 					else ReleaseTrickName();
@@ -1895,9 +1885,9 @@ public class PlayerScript : MonoBehaviour
 		if (tmpr < AcceptAngle || !(tmpr <= 360 - AcceptAngle))
 		{
 			correct = false;
-			Vector3 _ = _transform.eulerAngles;
-			_.y = _.y + tmpr;
-			_transform.eulerAngles = _;
+			Vector3 eul = _transform.eulerAngles;
+			eul.y = eul.y + tmpr;
+			_transform.eulerAngles = eul;
 			if (!(Speed > 6) && !(tmpx >= -10))
 			{
 				_transform.forward = _transform.forward * -1;
@@ -1926,9 +1916,9 @@ public class PlayerScript : MonoBehaviour
 		if (!(tmpr >= 180 + AcceptAngle) && !(tmpr <= 180 - AcceptAngle))
 		{
 			correct = false;
-			Vector3 _2 = _transform.eulerAngles;
-			_2.y = _2.y + (tmpr + 180);
-			_transform.eulerAngles = _2;
+			Vector3 eul2 = _transform.eulerAngles;
+			eul2.y = eul2.y + (tmpr + 180);
+			_transform.eulerAngles = eul2;
 			if (!(Speed > 6) && !(tmpx >= -10))
 			{
 				_transform.forward = _transform.forward * -1;
@@ -1995,7 +1985,7 @@ public class PlayerScript : MonoBehaviour
 	/// </summary>
 	public virtual void AllignWithGround()
 	{
-		RaycastHit rayhit = default(RaycastHit);
+		RaycastHit rayhit;
 		Vector3 tmppos = _transform.position + Vector3.up;
 		Ray groundray = new Ray(tmppos, Vector3.down);
 		if (Physics.Raycast(groundray, out rayhit, 2f, GroundMask))
@@ -2008,8 +1998,8 @@ public class PlayerScript : MonoBehaviour
 	/// </summary>
 	public virtual void SuperAllignWithGround()
 	{
-		RaycastHit rayhit = default(RaycastHit);
-		Vector3 tmp = _transform.position + ((Component)this).transform.up * 0.5f;
+		RaycastHit rayhit;
+		Vector3 tmp = _transform.position + transform.up * 0.5f;
 		tmp += _transform.forward * 0.4f;
 		Ray ray1 = new Ray(tmp, -_transform.up);
 		if (Physics.Raycast(ray1, out rayhit, 2.5f, GroundMask))
@@ -2056,7 +2046,7 @@ public class PlayerScript : MonoBehaviour
 	public virtual void PointsLabelUpdate()
 	{
 		if (TrickPointsThisFly < 50) return;
-		if ((bool)PointsLabel) PointsLabel.GetComponent<GUIText>().text = TrickPointsThisFly.ToString();
+		if (PointsLabel) PointsLabel.GetComponent<GUIText>().text = TrickPointsThisFly.ToString();
 		else NewPoints();
 	}
 
@@ -2075,7 +2065,7 @@ public class PlayerScript : MonoBehaviour
 	/// </summary>
 	public virtual void ReleasePoints(Color col)
 	{
-		if (!(bool)PointsLabel) return;
+		if (!PointsLabel) return;
 		PointsLabel.GetComponent<GUIText>().color = col;
 		((GuiTextScript)PointsLabel.GetComponent(typeof(GuiTextScript))).StartMoving();
 		PointsLabel = null;
@@ -2106,16 +2096,14 @@ public class PlayerScript : MonoBehaviour
 				tp.y = Screen.height - tp.y;
 				if (!PressingSpecial)
 				{
-					Rect rgo2 = default(Rect);
-					rgo2 = new Rect(_ScreenWidth * GUIPositions[1].x, _ScreenHeight * GUIPositions[1].y, _ScreenWidth * GUISizes[1].x, _ScreenWidth * GUISizes[1].y);
+					Rect rgo2 = new Rect(_ScreenWidth * GUIPositions[1].x, _ScreenHeight * GUIPositions[1].y, _ScreenWidth * GUISizes[1].x, _ScreenWidth * GUISizes[1].y);
 					if (rgo2.Contains(tp)) PressingSpecial = true;
 				}
 				if (!Grounded)
 				{
-					if (!(bool)Sliding)
+					if (!Sliding)
 					{
-						Rect rgo3 = default(Rect);
-						rgo3 = new Rect(_ScreenWidth * GUIPositions[2].x, _ScreenHeight * GUIPositions[2].y, _ScreenWidth * GUISizes[2].x, _ScreenWidth * GUISizes[2].y);
+						Rect rgo3 = new Rect(_ScreenWidth * GUIPositions[2].x, _ScreenHeight * GUIPositions[2].y, _ScreenWidth * GUISizes[2].x, _ScreenWidth * GUISizes[2].y);
 						if (rgo3.Contains(tp))
 						{
 							PressingFlipForw = true;
@@ -2156,8 +2144,7 @@ public class PlayerScript : MonoBehaviour
 				}
 				if (hitTimes == 0)
 				{
-					Rect rgo4 = default(Rect);
-					rgo4 = new Rect(_ScreenWidth * GUIPositions[0].x, _ScreenHeight * GUIPositions[0].y, _ScreenWidth * GUISizes[0].x, _ScreenWidth * GUISizes[0].y);
+					Rect rgo4 = new Rect(_ScreenWidth * GUIPositions[0].x, _ScreenHeight * GUIPositions[0].y, _ScreenWidth * GUISizes[0].x, _ScreenWidth * GUISizes[0].y);
 					if (rgo4.Contains(tp))
 					{
 						Vector2 midp = new Vector2(_ScreenWidth * GUIPositions[0].x + _ScreenWidth * GUISizes[0].x * 0.5f, _ScreenHeight * GUIPositions[0].y + _ScreenWidth * GUISizes[0].y * 0.5f);
@@ -2347,7 +2334,7 @@ public class PlayerScript : MonoBehaviour
 			PressingFlipForw = false;
 			if (!Grounded)
 			{
-				if (!(bool)Sliding)
+				if (!Sliding)
 				{
 					if (Input.GetKey(KeyCode.H) || Input.GetKey(KeyCode.Y))
 					{
@@ -2430,12 +2417,12 @@ public class PlayerScript : MonoBehaviour
 	public virtual bool IsGrounded()
 	{
 		Vector3 pos0 = _transform.position + _transform.forward * 0.4f;
-		RaycastHit rayhit = default(RaycastHit);
-		Quaternion newrot = default(Quaternion);
+		RaycastHit rayhit;
+		Quaternion newrot;
 		if (Physics.Raycast(pos0, -_transform.up, out rayhit, 0.82f, GroundMask))
 		{
 			newrot = Quaternion.FromToRotation(_transform.up, rayhit.normal) * _transform.rotation;
-			((Component)this).transform.rotation = Quaternion.RotateTowards(_transform.rotation, newrot, Time.deltaTime * 45f);
+			transform.rotation = Quaternion.RotateTowards(_transform.rotation, newrot, Time.deltaTime * 45f);
 			if (!(rayhit.distance >= 0.66f)) _transform.position = _transform.position + _transform.up * (0.64f - rayhit.distance);
 			return true;
 		}
@@ -2443,7 +2430,7 @@ public class PlayerScript : MonoBehaviour
 		if (Physics.Raycast(pos0, -_transform.up, out rayhit, 0.8f, GroundMask))
 		{
 			newrot = Quaternion.FromToRotation(_transform.up, rayhit.normal) * _transform.rotation;
-			((Component)this).transform.rotation = Quaternion.RotateTowards(_transform.rotation, newrot, Time.deltaTime * 45f);
+			transform.rotation = Quaternion.RotateTowards(_transform.rotation, newrot, Time.deltaTime * 45f);
 			if (!(rayhit.distance >= 0.66f)) _transform.position = _transform.position + _transform.up * (0.64f - rayhit.distance);
 			return true;
 		}
@@ -2456,7 +2443,7 @@ public class PlayerScript : MonoBehaviour
 	/// </summary>
 	public virtual bool IsSlopeVert()
 	{
-		RaycastHit hitInfo = default(RaycastHit);
+		RaycastHit hitInfo;
 		Vector3 tmppos = SlopeObj.position + SlopeObj.right * SlopeOffset;
 		if (SlopeOffset == 0.2f) SlopeOffset = -0.2f;
 		else SlopeOffset = 0.2f;
@@ -2467,7 +2454,7 @@ public class PlayerScript : MonoBehaviour
 
 	public virtual bool IsSlope()
 	{
-		RaycastHit hitInfo = default(RaycastHit);
+		RaycastHit hitInfo;
 		Vector3 tmppos = SlopeObj.position + SlopeObj.right * SlopeOffset;
 		if (SlopeOffset == 0.2f) SlopeOffset = -0.2f;
 		else SlopeOffset = 0.2f;
@@ -2524,7 +2511,7 @@ public class PlayerScript : MonoBehaviour
 	/// </summary>
 	public virtual void DropDown()
 	{
-		if (!(bool)Sliding) return;
+		if (!Sliding) return;
 		CurrentTrick = 0;
 		if (_transform.forward == Sliding.right)
 		{
@@ -2564,9 +2551,9 @@ public class PlayerScript : MonoBehaviour
 	public virtual void FallOffSlide(int dir)
 	{
 		LockForMove = 0;
-		if ((bool)Sliding)
+		if (Sliding)
 		{
-			if (((Component)Sliding).gameObject.layer == 12 && _transform.right * dir == Sliding.forward)
+			if (Sliding.gameObject.layer == 12 && _transform.right * dir == Sliding.forward)
 			{
 				DropDown();
 				return;
@@ -2882,7 +2869,7 @@ public class PlayerScript : MonoBehaviour
 		if (LockForMove > 0) return;
 		Manual = 0;
 		Anim.SetInteger("Manual", 0);
-		if (!(bool)Sliding) return;
+		if (!Sliding) return;
 		if (trans == Sliding)
 		{
 			int flip = Anim.GetInteger("Slide");
@@ -2977,7 +2964,7 @@ public class PlayerScript : MonoBehaviour
 
 	public virtual void ShowTrickName(string name)
 	{
-		if ((bool)CurrentPtsPrefab) ChangeTrickName(0, name);
+		if (CurrentPtsPrefab) ChangeTrickName(0, name);
 		else SpawnTrickName(name);
 	}
 
@@ -3102,7 +3089,7 @@ public class PlayerScript : MonoBehaviour
 
 	public virtual void ResetPlayer()
 	{
-		if (!(bool)Anim) return;
+		if (!Anim) return;
 		RunningFakie = false;
 		Model.localEulerAngles = Vector3.zero;
 		Anim.SetFloat("Turn", 0f);
@@ -3124,16 +3111,16 @@ public class PlayerScript : MonoBehaviour
 	/// </summary>
 	public virtual void ResetCamAndTrail()
 	{
-		((Renderer)((TrailRenderer)TrailRend.GetComponent(typeof(TrailRenderer)))).enabled = false;
+		((TrailRenderer)TrailRend.GetComponent(typeof(TrailRenderer))).enabled = false;
 		StartCoroutine(EnableTrail());
-		Camera.main.transform.position = ((Component)this).transform.position - ((Component)this).transform.forward;
-		Camera.main.transform.rotation = ((Component)this).transform.rotation;
+		Camera.main.transform.position = transform.position - transform.forward;
+		Camera.main.transform.rotation = transform.rotation;
 	}
 
 	public virtual IEnumerator EnableTrail()
 	{
 		yield return new WaitForSeconds(2f);
-		((Renderer)((TrailRenderer)TrailRend.GetComponent(typeof(TrailRenderer)))).enabled = true;
+		((TrailRenderer)TrailRend.GetComponent(typeof(TrailRenderer))).enabled = true;
 	}
 
 	/// <summary>
@@ -3165,7 +3152,7 @@ public class PlayerScript : MonoBehaviour
 			GUI.DrawTexture(new Rect(_ScreenWidth * GUIPositions[6].x, _ScreenHeight * GUIPositions[6].y, _ScreenWidth * GUISizes[6].x, _ScreenWidth * GUISizes[6].y), LeftText);
 			GUI.DrawTexture(new Rect(_ScreenWidth * GUIPositions[7].x, _ScreenHeight * GUIPositions[7].y, _ScreenWidth * GUISizes[7].x, _ScreenWidth * GUISizes[7].y), RightText);
 		}
-		if (!Grounded && !(bool)Sliding)
+		if (!Grounded && !Sliding)
 		{
 			if (PressingSpecial)
 				GUI.DrawTexture(new Rect(_ScreenWidth * GUIPositions[1].x, _ScreenHeight * GUIPositions[1].y, _ScreenWidth * GUISizes[1].x, _ScreenWidth * GUISizes[1].y), SpecialSelect);
@@ -3210,7 +3197,7 @@ public class PlayerScript : MonoBehaviour
 				xOffset = (_ScreenWidth * 0.3f - tmp2) / 2;
 				GUI.DrawTexture(new Rect(_ScreenWidth * GUIPositions[0].x + xOffset, _ScreenHeight * GUIPositions[0].y + xOffset, _ScreenWidth * GUISizes[0].x * tmp3, _ScreenWidth * GUISizes[0].x * tmp3), JumpCircle2Text);
 			}
-			if (!(bool)Sliding)
+			if (!Sliding)
 			{
 				if (FingerOnSpeed == 1)
 					GUI.DrawTexture(new Rect(_ScreenWidth * GUIPositions[4].x, _ScreenHeight * GUIPositions[4].y, _ScreenWidth * GUISizes[4].x, _ScreenWidth * GUISizes[4].y), SelectText);
