@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class MenuScript : MonoBehaviour
@@ -187,8 +185,8 @@ public class MenuScript : MonoBehaviour
             // No separator before the first entry, so the split yields exactly one entry per
             // element.
             if (i != 0)
-                savestr = RuntimeServices.op_Addition(savestr, "-");
-            savestr = RuntimeServices.op_Addition(savestr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.UnboxSingle(PlayGUIPositions[i].x).ToString(System.Globalization.CultureInfo.InvariantCulture), ","), RuntimeServices.UnboxSingle(PlayGUIPositions[i].y).ToString(System.Globalization.CultureInfo.InvariantCulture)));
+                savestr = savestr + "-";
+            savestr = savestr + PlayGUIPositions[i].x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + PlayGUIPositions[i].y.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
         PlayerPrefs.SetString("GUIPositions", savestr);
         PlayerPrefs.SetInt("GUIColor", ActiveGUIColor);
@@ -283,14 +281,14 @@ public class MenuScript : MonoBehaviour
         FreeSkillPoints = SkillPointsEarned;
         for (i = 0; i < Skills.Length; i++)
         {
-            Skills[i] = PlayerPrefs.GetInt(RuntimeServices.op_Addition("Skills", i));
+            Skills[i] = PlayerPrefs.GetInt("Skills" + i);
             FreeSkillPoints -= Skills[i];
         }
     }
     public virtual void SaveStats()
     {
         for (int i = 0; i < Skills.Length; i++)
-            PlayerPrefs.SetInt(RuntimeServices.op_Addition("Skills", i), Skills[i]);
+            PlayerPrefs.SetInt("Skills" + i, Skills[i]);
     }
     /// <summary>
     /// Sums the positive high scores stored under HighScoreMap1 to HighScoreMapN, one per map. The
@@ -302,7 +300,7 @@ public class MenuScript : MonoBehaviour
         int asum = 0;
         for (int i = 0; i < MapTextures.Length; i++)
         {
-            int tmpint = PlayerPrefs.GetInt(RuntimeServices.op_Addition("HighScoreMap", i + 1));
+            int tmpint = PlayerPrefs.GetInt("HighScoreMap" + (i + 1));
             if (tmpint > 0)
                 asum += tmpint;
         }
@@ -674,7 +672,7 @@ public class MenuScript : MonoBehaviour
     {
         string ToSave = string.Empty;
         for (int i = 0; i < AllCustomizations.Length; i++)
-            ToSave = RuntimeServices.op_Addition(ToSave, Selected[i].ToString());
+            ToSave = ToSave + Selected[i].ToString();
         PlayerPrefs.SetString("CustomSetup", ToSave);
         PlayerPrefs.SetInt("Design", CurDesign);
         // Clothing colour slots map as 0 hat, 1 shirt, 2 pants, 3 shoes, 4 second shirt, 5 second
@@ -777,25 +775,25 @@ public class MenuScript : MonoBehaviour
     public virtual void LoadHighScoreText()
     {
         if (CurrentGameMode == 0)
-            HighScoreText = RuntimeServices.op_Addition("Highscore: ", PlayerPrefs.GetInt(RuntimeServices.op_Addition("HighScoreMap", ShownMap + 1)).ToString("n0"));
+            HighScoreText = "Highscore: " + PlayerPrefs.GetInt("HighScoreMap" + (ShownMap + 1)).ToString("n0");
         // The trick-letter mode shows a count out of 20 instead of a score.
         if (CurrentGameMode == 1)
-            HighScoreText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("S-K-A-T-E ", PlayerPrefs.GetInt(RuntimeServices.op_Addition("SkateScoreMap", ShownMap + 1))), "/20");
+            HighScoreText = "S-K-A-T-E " + PlayerPrefs.GetInt("SkateScoreMap" + (ShownMap + 1)) + "/20";
         if (CurrentGameMode == 2)
             HighScoreText = string.Empty;
     }
     public virtual void OnGUI()
     {
         // Font sizes scale with screen width, 3% by default. The version label below uses 2%.
-        GUI.skin.button.fontSize = UnityBuiltins.parseInt(Screen.width * 0.03f);
-        GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.03f);
-        GUI.skin.box.fontSize = UnityBuiltins.parseInt(Screen.width * 0.03f);
+        GUI.skin.button.fontSize = (int)(Screen.width * 0.03f);
+        GUI.skin.label.fontSize = (int)(Screen.width * 0.03f);
+        GUI.skin.box.fontSize = (int)(Screen.width * 0.03f);
 
 
-        GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.02f);
+        GUI.skin.label.fontSize = (int)(Screen.width * 0.02f);
         if (Showing == 0)
-            GUI.Label(new Rect(0, Screen.height * 0.77f, Screen.width * 0.15f, Screen.height * 0.1f), RuntimeServices.op_Addition("Ver: ", VerCode));
-        GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.03f);
+            GUI.Label(new Rect(0, Screen.height * 0.77f, Screen.width * 0.15f, Screen.height * 0.1f), "Ver: " + VerCode);
+        GUI.skin.label.fontSize = (int)(Screen.width * 0.03f);
         GUI.skin.horizontalSlider.fixedHeight = Screen.height * 0.05f;
         GUI.skin.horizontalSliderThumb.fixedHeight = Screen.height * 0.05f;
         var labelstyle = GUI.skin.GetStyle("Label");
@@ -809,7 +807,7 @@ public class MenuScript : MonoBehaviour
         {
             GUI.Box(new Rect(0, 0, Screen.width, Screen.height), string.Empty);
             GUI.Label(new Rect(Screen.width * 0.35f, Screen.height * 0.4f, Screen.width * 0.3f, Screen.height * 0.2f), "Loading... Get ready!");
-            GUI.Label(new Rect(Screen.width * 0.05f, Screen.height * 0.8f, Screen.width * 0.9f, Screen.height * 0.2f), RuntimeServices.op_Addition("Tip: ", AllTips[RandomTip]));
+            GUI.Label(new Rect(Screen.width * 0.05f, Screen.height * 0.8f, Screen.width * 0.9f, Screen.height * 0.2f), "Tip: " + AllTips[RandomTip]);
         }
         else
         {
@@ -950,7 +948,7 @@ public class MenuScript : MonoBehaviour
                         return;
                     }
                     if (FreeSkillPoints > 0)
-                        GUI.Label(new Rect(Screen.width * 0.825f, Screen.height * 0.7f, Screen.width * 0.2f, Screen.height * 0.1f), RuntimeServices.op_Addition(FreeSkillPoints, " Unused"));
+                        GUI.Label(new Rect(Screen.width * 0.825f, Screen.height * 0.7f, Screen.width * 0.2f, Screen.height * 0.1f), FreeSkillPoints + " Unused");
                     // Fill is the share of the current level already covered. For 20,000 points it
                     // is 0.4*width/22,000*6,000, about 0.109 of the screen width. At level 30,
                     // points pass EndAcum's range, so the next line forces a full bar.
@@ -961,7 +959,7 @@ public class MenuScript : MonoBehaviour
                     GUI.DrawTexture(new Rect(Screen.width * 0.525f - Screen.height * 0.01f, Screen.height * 0.87f, Screen.width * 0.4f + Screen.height * 0.02f, Screen.height * 0.1f), BlackText);
                     GUI.DrawTexture(new Rect(Screen.width * 0.525f, Screen.height * 0.88f, Screen.width * 0.4f, Screen.height * 0.08f), greytext);
                     GUI.DrawTexture(new Rect(Screen.width * 0.525f, Screen.height * 0.88f, tmpwidth, Screen.height * 0.08f), yellowtext);
-                    GUI.Label(new Rect(Screen.width * 0.625f, Screen.height * 0.7f, Screen.width * 0.2f, Screen.height * 0.2f), RuntimeServices.op_Addition(RuntimeServices.op_Addition("Earned ", SkillPointsEarned), "/30 Skill Points"));
+                    GUI.Label(new Rect(Screen.width * 0.625f, Screen.height * 0.7f, Screen.width * 0.2f, Screen.height * 0.2f), "Earned " + SkillPointsEarned + "/30 Skill Points");
                     GUI.Label(new Rect(Screen.width * 0.475f, Screen.height * 0.8f, Screen.width * 0.2f, Screen.height * 0.1f), StartAcum.ToString("n0"));
                     GUI.Label(new Rect(Screen.width * 0.775f, Screen.height * 0.8f, Screen.width * 0.2f, Screen.height * 0.1f), EndAcum.ToString("n0"));
                     GUI.Label(new Rect(Screen.width * 0.525f, Screen.height * 0.88f, Screen.width * 0.4f, Screen.height * 0.1f), AccumulatedPoints.ToString("n0"));
@@ -1285,7 +1283,7 @@ public class MenuScript : MonoBehaviour
                     }
                     string tmptext = "Skill Points";
                     if (FreeSkillPoints > 0)
-                        tmptext = RuntimeServices.op_Addition(tmptext, RuntimeServices.op_Addition(RuntimeServices.op_Addition(" (", FreeSkillPoints), ")"));
+                        tmptext = tmptext + " (" + FreeSkillPoints + ")";
                     if (GUI.Button(new Rect(Screen.width * 0.15f, Screen.height * 0.36f, Screen.width * 0.3f, Screen.height * 0.1f), tmptext))
                     {
                         GetComponent<AudioSource>().Play();
@@ -1342,10 +1340,10 @@ public class MenuScript : MonoBehaviour
                     // Font, colour and alignment are saved and restored so the preview labels
                     // don't change the rest of the menu.
                     int tmpsize = GUI.skin.label.fontSize;
-                    GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.03f);
+                    GUI.skin.label.fontSize = (int)(Screen.width * 0.03f);
                     Color tmpcol = GUI.color;
                     GUI.color = GUIColors[ActiveGUIColor];
-                    GUI.Label(new Rect(Screen.width * PlayGUIPositions[9].x, Screen.height * PlayGUIPositions[9].y, Screen.width * PlayGUISizes[9].x, Screen.width * PlayGUISizes[9].y), RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Time/Next Trick:", "\r\n"), "180 Nosegrab"), "\r\n"), "Boardslide"), "\r\n"), "360 Japan Air to Method"));
+                    GUI.Label(new Rect(Screen.width * PlayGUIPositions[9].x, Screen.height * PlayGUIPositions[9].y, Screen.width * PlayGUISizes[9].x, Screen.width * PlayGUISizes[9].y), "Time/Next Trick:" + "\r\n" + "180 Nosegrab" + "\r\n" + "Boardslide" + "\r\n" + "360 Japan Air to Method");
                     GUI.Label(new Rect(Screen.width * PlayGUIPositions[10].x, Screen.height * PlayGUIPositions[10].y, Screen.width * PlayGUISizes[10].x, Screen.height * PlayGUISizes[10].y), "Points Earned");
                     GUI.color = Color.green;
                     var tmpalign = GUI.skin.label.alignment;
@@ -1353,9 +1351,9 @@ public class MenuScript : MonoBehaviour
                     GUI.Label(new Rect(Screen.width * PlayGUIPositions[11].x, Screen.height * PlayGUIPositions[11].y, Screen.width * PlayGUISizes[11].x, Screen.height * PlayGUISizes[11].y), "Trick Points");
                     GUI.color = GUIColors[ActiveGUIColor];
                     GUI.Label(new Rect(Screen.width * PlayGUIPositions[12].x, Screen.height * PlayGUIPositions[12].y, Screen.width * PlayGUISizes[12].x, Screen.height * PlayGUISizes[12].y), "Trick Name");
-                    GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.025f);
+                    GUI.skin.label.fontSize = (int)(Screen.width * 0.025f);
                     GUI.Label(new Rect(Screen.width * PlayGUIPositions[13].x, Screen.height * PlayGUIPositions[13].y, Screen.width * PlayGUISizes[13].x, Screen.height * PlayGUISizes[13].y), "Trick Line");
-                    GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.03f);
+                    GUI.skin.label.fontSize = (int)(Screen.width * 0.03f);
                     GUI.skin.label.alignment = tmpalign;
                     GUI.color = tmpcol;
                     GUI.skin.label.fontSize = tmpsize;
@@ -1477,7 +1475,7 @@ public class MenuScript : MonoBehaviour
                 if (Showing == 7)
                 {//Skill Points
                     GUI.Box(new Rect(Screen.width * 0.05f, Screen.height * 0.1f, Screen.width * 0.34f + Screen.height * 0.2f, Screen.height * 0.87f), string.Empty);//made to fit the picture
-                    GUI.Label(new Rect(Screen.width * 0.05f, Screen.height * 0.11f, Screen.width * 0.34f + Screen.height * 0.2f, Screen.height * 0.6f), RuntimeServices.op_Addition("Free Skill Points: ", FreeSkillPoints));
+                    GUI.Label(new Rect(Screen.width * 0.05f, Screen.height * 0.11f, Screen.width * 0.34f + Screen.height * 0.2f, Screen.height * 0.6f), "Free Skill Points: " + FreeSkillPoints);
                     float height = Screen.height * 0.22f;
                     for (int i = 0; i < Skills.Length; i++)
                     {
@@ -1498,7 +1496,7 @@ public class MenuScript : MonoBehaviour
                             FreeSkillPoints--;
                         }
                         GUI.enabled = true;
-                        GUI.Label(new Rect(Screen.width * 0.07f + Screen.height * 0.1f, height - Screen.height * 0.04f, Screen.width * 0.3f, Screen.height * 0.1f), RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(SkillNames[i], " "), Skills[i]), "/5"));
+                        GUI.Label(new Rect(Screen.width * 0.07f + Screen.height * 0.1f, height - Screen.height * 0.04f, Screen.width * 0.3f, Screen.height * 0.1f), SkillNames[i] + " " + Skills[i] + "/5");
                         GUI.DrawTexture(new Rect(Screen.width * 0.07f + Screen.height * 0.1f, height + Screen.height * 0.03f, Screen.width * 0.3f, Screen.height * 0.05f), greytext);
                         float tmpwidth = Screen.width * 0.28f;
                         // 0.02 of the width is always shown, and each level adds a fifth of 0.28,
@@ -1518,7 +1516,7 @@ public class MenuScript : MonoBehaviour
                 if (Showing == 8)
                 {//Challenges
                     GUI.Box(new Rect(Screen.width * 0.05f, Screen.height * 0.1f, Screen.width * 0.5f, Screen.height * 0.65f), string.Empty);
-                    GUI.Label(new Rect(Screen.width * 0.1f, Screen.height * 0.11f, Screen.width * 0.4f, Screen.height * 0.1f), RuntimeServices.op_Addition(RuntimeServices.op_Addition("Challenges Completed ", ChallengesCompleted), "/20"));
+                    GUI.Label(new Rect(Screen.width * 0.1f, Screen.height * 0.11f, Screen.width * 0.4f, Screen.height * 0.1f), "Challenges Completed " + ChallengesCompleted + "/20");
                     float height = Screen.height * 0.22f;
 
                     for (int i = 0; i < ChallengeBoard.Length; i++)
@@ -1527,7 +1525,7 @@ public class MenuScript : MonoBehaviour
                         // Level 5 means done; below that the label shows the next target with '#'
                         // replaced by the value.
                         if (ChallengeBoard[i] < 5)
-                            GUI.Label(new Rect(Screen.width * 0.1f, height - Screen.height * 0.04f, Screen.width * 0.4f, Screen.height * 0.1f), RuntimeServices.op_Addition(RuntimeServices.op_Addition(tmpstr[0], ChallengeVals[i][ChallengeBoard[i]]), tmpstr[1]));
+                            GUI.Label(new Rect(Screen.width * 0.1f, height - Screen.height * 0.04f, Screen.width * 0.4f, Screen.height * 0.1f), tmpstr[0] + ChallengeVals[i][ChallengeBoard[i]] + tmpstr[1]);
                         else
                             GUI.Label(new Rect(Screen.width * 0.1f, height - Screen.height * 0.04f, Screen.width * 0.4f, Screen.height * 0.1f), "Challenge Completed");
                         GUI.DrawTexture(new Rect(Screen.width * 0.1f, height + Screen.height * 0.03f, Screen.width * 0.4f, Screen.height * 0.05f), greytext);
@@ -1551,9 +1549,9 @@ public class MenuScript : MonoBehaviour
                     GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), BlackText);
                     if (WhatToShowOnQuit == 0)
                     {//BMX
-                        GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.04f);
+                        GUI.skin.label.fontSize = (int)(Screen.width * 0.04f);
                         GUI.Label(new Rect(Screen.width * 0.1f, Screen.height * 0.12f, Screen.width * 0.8f, Screen.height * 0.2f), "Have you tried the Freestyle Extreme games?", labelstyle);
-                        GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.03f);
+                        GUI.skin.label.fontSize = (int)(Screen.width * 0.03f);
                         GUI.DrawTexture(new Rect(Screen.width * 0.1f, Screen.height * 0.3f, Screen.width * 0.2f, Screen.width * 0.2f), OtherGameTexts[0]);
                         GUI.Label(new Rect(Screen.width * 0.075f, Screen.height * 0.65f, Screen.width * 0.25f, Screen.height * 0.2f), "BMX Freestyle Extreme 3D", labelstyle);
 
@@ -1577,16 +1575,16 @@ public class MenuScript : MonoBehaviour
                             // exited.
                             PlayerPrefs.SetInt("DontShowOtherGames", DontShowOtherGames);
                         }
-                        GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.025f);
+                        GUI.skin.label.fontSize = (int)(Screen.width * 0.025f);
                         GUI.Label(new Rect(Screen.width * 0.05f, Screen.height * 0.8f, Screen.width * 0.4f, Screen.height * 0.1f), "Dont show this again");
-                        GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.03f);
+                        GUI.skin.label.fontSize = (int)(Screen.width * 0.03f);
 
                     }
                     if (WhatToShowOnQuit == 1)
                     {//MOUNTAINS
-                        GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.04f);
+                        GUI.skin.label.fontSize = (int)(Screen.width * 0.04f);
                         GUI.Label(new Rect(Screen.width * 0.1f, Screen.height * 0.12f, Screen.width * 0.8f, Screen.height * 0.2f), "Have you tried all the Freestyle Mountain games?", labelstyle);
-                        GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.03f);
+                        GUI.skin.label.fontSize = (int)(Screen.width * 0.03f);
 
                         GUI.DrawTexture(new Rect(Screen.width * 0.2f, Screen.height * 0.3f, Screen.width * 0.2f, Screen.width * 0.2f), OtherGameTexts[3]);
                         GUI.Label(new Rect(Screen.width * 0.15f, Screen.height * 0.65f, Screen.width * 0.3f, Screen.height * 0.2f), "Snowscooter Freestyle Mountain", labelstyle);
@@ -1610,9 +1608,9 @@ public class MenuScript : MonoBehaviour
                     }
                     if (WhatToShowOnQuit == 2)
                     {//RATE
-                        GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.04f);
+                        GUI.skin.label.fontSize = (int)(Screen.width * 0.04f);
                         GUI.Label(new Rect(Screen.width * 0.1f, Screen.height * 0.12f, Screen.width * 0.8f, Screen.height * 0.2f), "Rate your experience", labelstyle);
-                        GUI.skin.label.fontSize = UnityBuiltins.parseInt(Screen.width * 0.03f);
+                        GUI.skin.label.fontSize = (int)(Screen.width * 0.03f);
 
                         GUI.DrawTexture(new Rect(Screen.width * 0.1f, Screen.height * 0.3f, Screen.width * 0.25f, Screen.width * 0.25f), ThisGameText);
                         GUI.Label(new Rect(Screen.width * 0.35f, Screen.height * 0.32f, Screen.width * 0.55f, Screen.height * 0.3f), "Enjoyed the game?", labelstyle);
@@ -1692,16 +1690,16 @@ public class MenuScript : MonoBehaviour
             // Builds the colour screen state by appending the row index to "3", giving 30 for row
             // 0, 31 for row 1 and 32 for row 2. These are the states the colour panel and Escape
             // handle.
-            Showing = int.Parse(RuntimeServices.op_Addition("3", i.ToString()));
+            Showing = int.Parse("3" + i.ToString());
         }
         if (i > 0 && GUI.Button(new Rect(Screen.width * 0.525f, height, Screen.height * 0.1f, Screen.height * 0.1f), colorPicker))
         {
             GetComponent<AudioSource>().Play();
             // The second picker gives 35+i, so 36 for row 1 and 37 for row 2. Row 0 has none
             // because of the i > 0 check.
-            Showing = int.Parse(RuntimeServices.op_Addition("3", (5 + i).ToString()));
+            Showing = int.Parse("3" + (5 + i).ToString());
         }
-        GUI.Label(new Rect(Screen.width * 0.15f, height, Screen.width * 0.175f, Screen.height * 0.1f), RuntimeServices.op_Addition(RuntimeServices.op_Addition(AllCustomizations[i].name, " "), Selected[i] + 1));
+        GUI.Label(new Rect(Screen.width * 0.15f, height, Screen.width * 0.175f, Screen.height * 0.1f), AllCustomizations[i].name + " " + (Selected[i] + 1));
         GUI.color = tmpcol;
     }
     /// <summary>

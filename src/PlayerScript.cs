@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 using Object = UnityEngine.Object;
 
 [Serializable]
@@ -192,7 +190,7 @@ public class PlayerScript : MonoBehaviour
 		// trick number i + 1 in PointsForTrick.
 		for (int i = 0; i < TrickStateNames.Length; i++)
 		{
-			TrickStates[i] = Animator.StringToHash(RuntimeServices.op_Addition("Base Layer.", TrickStateNames[i]));
+			TrickStates[i] = Animator.StringToHash("Base Layer." + TrickStateNames[i]);
 		}
 		// A lowered centre of mass makes the rigidbody less likely to tip over when it is not
 		// kinematic.
@@ -1436,7 +1434,7 @@ public class PlayerScript : MonoBehaviour
 		TrannyTurn += angle;
 		Vector3 ptspos = new Vector3(0.6f, 0.4f, 0f);
 		Transform tmppts = Object.Instantiate<GameObject>(ptsPrefab, ptspos, Quaternion.identity).transform;
-		tmppts.GetComponent<GUIText>().fontSize = UnityBuiltins.parseInt(_ScreenWidth * 0.04f);
+		tmppts.GetComponent<GUIText>().fontSize = (int)(_ScreenWidth * 0.04f);
 		tmppts.GetComponent<GUIText>().text = "Transition";
 		((GuiTextScript)tmppts.GetComponent(typeof(GuiTextScript))).StartMoving();
 	}
@@ -2055,7 +2053,7 @@ public class PlayerScript : MonoBehaviour
 		Vector2 tmp = new Vector2(GUIPositions[11].x, 1f - GUIPositions[11].y);
 		Vector3 ptspos = new Vector3(tmp.x, tmp.y, 0f);
 		PointsLabel = Object.Instantiate<GameObject>(ptsPrefab, ptspos, Quaternion.identity).transform;
-		PointsLabel.GetComponent<GUIText>().fontSize = UnityBuiltins.parseInt(_ScreenWidth * 0.04f);
+		PointsLabel.GetComponent<GUIText>().fontSize = (int)(_ScreenWidth * 0.04f);
 		PointsLabel.GetComponent<GUIText>().text = TrickPointsThisFly.ToString();
 		PointsLabel.GetComponent<GUIText>().color = Color.green;
 	}
@@ -2935,7 +2933,7 @@ public class PlayerScript : MonoBehaviour
 						if (JumpFrom == 1) gohere = true;
 						if (JumpFrom == 2) gohere = true;
 					}
-					TricksInLineText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Trick Line: ", (object)TricksInLine), "x");
+					TricksInLineText = "Trick Line: " + TricksInLine + "x";
 					CurrentTrick = i + 1;
 					CurrentTrickHeld = 0.0f;
 					if (!gohere) TrickPointsThisFly += TrickPoints[i];
@@ -2979,7 +2977,7 @@ public class PlayerScript : MonoBehaviour
 		{
 			pos.y = pos.y + 0.1f;
 			Transform tmppts = Object.Instantiate<GameObject>(ptsPrefab, pos, Quaternion.identity).transform;
-			tmppts.GetComponent<GUIText>().fontSize = UnityBuiltins.parseInt(_ScreenWidth * 0.04f);
+			tmppts.GetComponent<GUIText>().fontSize = (int)(_ScreenWidth * 0.04f);
 			tmppts.GetComponent<GUIText>().text = trickname;
 			tmppts.GetComponent<GUIText>().color = GUIColor;
 			((GuiTextScript)tmppts.GetComponent(typeof(GuiTextScript))).StartMoving();
@@ -2987,10 +2985,10 @@ public class PlayerScript : MonoBehaviour
 		else
 		{
 			TricksInLine += 1;
-			TricksInLineText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Trick Line: ", (object)TricksInLine), "x");
+			TricksInLineText = "Trick Line: " + TricksInLine + "x";
 			CurTrickName = "";
 			CurrentPtsPrefab = Instantiate<GameObject>(ptsPrefab, pos, Quaternion.identity).transform;
-			CurrentPtsPrefab.GetComponent<GUIText>().fontSize = UnityBuiltins.parseInt(_ScreenWidth * 0.04f);
+			CurrentPtsPrefab.GetComponent<GUIText>().fontSize = (int)(_ScreenWidth * 0.04f);
 			CurrentPtsPrefab.GetComponent<GUIText>().color = GUIColor;
 			ChangeTrickName(0, trickname);
 		}
@@ -3014,15 +3012,15 @@ public class PlayerScript : MonoBehaviour
 		{
 			if (!(trickname == "Salto"))
 			{
-				newname = RuntimeServices.op_Addition(GetStringForDouble(doubler), trickname);
+				newname = GetStringForDouble(doubler) + trickname;
 				if (CurTrickName != "")
 				{
 					if (CurTrickName.EndsWith(trickname))
 					{
 						if (CurTrickName.Contains(" to "))
 						{
-							string subtract = RuntimeServices.op_Addition(GetStringForDouble(doubler - 1), trickname);
-							CurTrickName = RuntimeServices.op_Addition(CurTrickName.Substring(0, CurTrickName.Length - subtract.Length), newname);
+							string subtract = GetStringForDouble(doubler - 1) + trickname;
+							CurTrickName = CurTrickName.Substring(0, CurTrickName.Length - subtract.Length) + newname;
 						}
 						else
 						{
@@ -3031,7 +3029,7 @@ public class PlayerScript : MonoBehaviour
 					}
 					else
 					{
-						CurTrickName = RuntimeServices.op_Addition(RuntimeServices.op_Addition(CurTrickName, " to "), newname);
+						CurTrickName = CurTrickName + " to " + newname;
 					}
 				}
 				else
@@ -3041,12 +3039,12 @@ public class PlayerScript : MonoBehaviour
 			}
 		}
 		string salto = string.Empty;
-		if (SaltoTimes > 0) salto = RuntimeServices.op_Addition(GetStringForDouble(SaltoTimes - 1), "Flip ");
+		if (SaltoTimes > 0) salto = GetStringForDouble(SaltoTimes - 1) + "Flip ";
 		float tmpFlip = FlippedTmp * 180;
 		string myInt = string.Empty;
 		if (!(tmpFlip <= 0))
-			myInt = RuntimeServices.op_Addition(tmpFlip.ToString(), " ");
-		CurrentPtsPrefab.GetComponent<GUIText>().text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(myInt, salto), CurTrickName);
+			myInt = tmpFlip.ToString() + " ";
+		CurrentPtsPrefab.GetComponent<GUIText>().text = myInt + salto + CurTrickName;
 	}
 
 	public virtual void ReleaseTrickName()
@@ -3130,17 +3128,17 @@ public class PlayerScript : MonoBehaviour
 	/// </summary>
 	public virtual void OnGUI()
 	{
-		GUI.skin.label.fontSize = UnityBuiltins.parseInt(_ScreenWidth * 0.035f);
+		GUI.skin.label.fontSize = (int)(_ScreenWidth * 0.035f);
 		Color tmpCol = GUI.color;
 		GUI.color = GUIColor;
 		if (TricksInLine > 1)
 		{
 			TextAnchor alig = GUI.skin.label.alignment;
 			GUI.skin.label.alignment = TextAnchor.UpperLeft;
-			GUI.skin.label.fontSize = UnityBuiltins.parseInt(_ScreenWidth * 0.025f);
+			GUI.skin.label.fontSize = (int)(_ScreenWidth * 0.025f);
 			GUI.Label(new Rect(_ScreenWidth * GUIPositions[13].x, _ScreenHeight * GUIPositions[13].y, _ScreenWidth * GUISizes[13].x, _ScreenHeight * GUISizes[13].y), TricksInLineText);
 			GUI.skin.label.alignment = alig;
-			GUI.skin.label.fontSize = UnityBuiltins.parseInt(_ScreenWidth * 0.035f);
+			GUI.skin.label.fontSize = (int)(_ScreenWidth * 0.035f);
 		}
 		GUI.color = tmpCol;
 		if (ControlWith == 1)
