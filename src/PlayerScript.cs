@@ -1492,8 +1492,8 @@ public class PlayerScript : MonoBehaviour
 				Sounds.SlideSoundVol(tmp);
 				SlidePos.y = _transform.position.y;
 				float tmp2 = Vector3.Distance(_transform.position, SlidePos);
-				// Moving past the rail's half-length plus 1.5 units from its far-end point ends
-				// the slide.
+				// Moving past the rail's half-length plus 1.5 units from SlidePos ends the
+				// slide.
 				if (!(tmp2 <= SlideDist)) ForceStopSlide();
 				CheckForJump();
 				_transform.Translate(Vector3.forward * Time.deltaTime * Speed);
@@ -2638,8 +2638,9 @@ public class PlayerScript : MonoBehaviour
 		float tmpSize = ((BoxCollider)trans.GetComponent(typeof(BoxCollider))).size.z;
 		float tmpSize2 = ((BoxCollider)trans.GetComponent(typeof(BoxCollider))).size.x;
 		if (!(tmpSize2 <= tmpSize)) tmpSize = tmpSize2;
-		// SlideDist is half the rail's longer collider side. SlidePos is the far end. Update ends
-		// the slide 1.5 units beyond it.
+		// SlideDist is half the rail's longer collider side. SlidePos lies that far along the rail
+		// from its pivot, the middle of a rail whose pivot is at one end. Update ends the slide
+		// 1.5 units beyond that half-length.
 		SlideDist = tmpSize * 0.5f;
 		SlidePos = trans.position + trans.forward * SlideDist;
 		SlideDist += 1.5f;
