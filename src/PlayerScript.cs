@@ -2085,7 +2085,7 @@ public class PlayerScript : MonoBehaviour
 			// trick stays special.
 			if (PressingTrick > 6) PressingSpecial = true;
 			PressingTrick = 0;
-			int hitTimes = 0;
+			int hitTrick = 0;
 			PressingFlipForw = false;
 			PressingFlipBack = false;
 			for (int i = 0; i < Input.touchCount; i += 1)
@@ -2140,7 +2140,7 @@ public class PlayerScript : MonoBehaviour
 						}
 					}
 				}
-				if (hitTimes == 0)
+				if (hitTrick == 0)
 				{
 					Rect rgo4 = new Rect(_ScreenWidth * GUIPositions[0].x, _ScreenHeight * GUIPositions[0].y, _ScreenWidth * GUISizes[0].x, _ScreenWidth * GUISizes[0].y);
 					if (rgo4.Contains(tp))
@@ -2158,40 +2158,40 @@ public class PlayerScript : MonoBehaviour
 							{
 								if (!(tmpAngle >= 60))
 								{
-									hitTimes = 3;
+									hitTrick = 3;
 								}
 								else
 								{
 									if (!(tmpAngle >= 120))
 									{
-										hitTimes = 2;
+										hitTrick = 2;
 									}
 									else
 									{
-										hitTimes = 1;
+										hitTrick = 1;
 									}
 								}
 							}
 							else if (!(tmpAngle >= 60))
 							{
-								hitTimes = 4;
+								hitTrick = 4;
 							}
 							else if (!(tmpAngle >= 120))
 							{
-								hitTimes = 5;
+								hitTrick = 5;
 							}
 							else
 							{
-								hitTimes = 6;
+								hitTrick = 6;
 							}
 						}
 					}
 				}
 			}
-			if (hitTimes != 0)
+			if (hitTrick != 0)
 			{
-				if (PressingSpecial) hitTimes += 6;
-				SetTrickVar(hitTimes);
+				if (PressingSpecial) hitTrick += 6;
+				SetTrickVar(hitTrick);
 			}
 			if (!PressTrick)
 			{
