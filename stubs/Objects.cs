@@ -77,7 +77,6 @@ namespace UnityEngine
             components.Add(c);
         }
 
-        internal override bool IsGone => destroyed;
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public bool active => activeInHierarchy;
